@@ -6,14 +6,15 @@ namespace ObveRo.Tests
     /// <summary>IeDriver works a page: elements, buttons, check boxes, radio buttons, edit boxes, drop boxes and forms.</summary>
     public class IeDriverPageTests
     {
-        private const string FORM_PAGE =
+        internal const string FORM_PAGE =
             "<body onchange=\"document.getElementById('msg').innerText='Changed'\">" +
             "<form name=\"order\" action=\"/answer\" method=\"post\"><fieldset><legend>Order details</legend>" +
             "<input type=\"text\" name=\"qty\" value=\"1\"><input type=\"text\" name=\"note\">" +
             "<input type=\"checkbox\" name=\"gift\" value=\"yes\">" +
             "<input type=\"radio\" name=\"ship\" value=\"post\" checked><input type=\"radio\" name=\"ship\" value=\"courier\">" +
             "<select name=\"color\"><option value=\"red\">Red</option><option value=\"green\">Green dark</option><option value=\"blue\">Blue light large</option></select>" +
-            "<input type=\"submit\" name=\"send\" id=\"send\" value=\"Send order\"></fieldset></form>" +
+            "<input type=\"submit\" name=\"send\" id=\"send\" value=\"Send order\">" +
+            "<input type=\"submit\" name=\"act\" value=\"Load\"><input type=\"submit\" name=\"act\" value=\"Save\" title=\"save now\"></fieldset></form>" +
             "<p id=\"msg\">Waiting</p><button id=\"press\" onclick=\"document.getElementById('msg').innerText='Pressed'; return false;\">Press</button>" +
             "<a href=\"/answer?item=7\">Item 7</a> <a href=\"/answer?edit=7\"><img src=\"edit.gif\"></a>";
 

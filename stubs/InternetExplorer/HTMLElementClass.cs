@@ -62,7 +62,7 @@ namespace mshtml
             {
                 StringBuilder sbText = new StringBuilder();
                 AppendText(domElement, sbText);
-                string sText = Regex.Replace(Regex.Replace(sbText.ToString(), " +", " "), @" ?\n[\n ]*", "\r\n").Trim();
+                string sText = Regex.Replace(Regex.Replace(sbText.ToString(), " +", " "), @" ?\n[\n ]*", "\r\n").Trim(' ', '\r', '\n');
                 return (sText.Length == 0) ? null : sText;
             }
             set { domElement.TextContent = value; }
@@ -179,7 +179,7 @@ namespace mshtml
                 IElement domChildElement = domChild as IElement;
                 if (domChild is IText)
                 {
-                    sbText.Append(Regex.Replace(domChild.TextContent, @"\s+", " "));
+                    sbText.Append(Regex.Replace(domChild.TextContent, "[ \t\r\n\f]+", " "));
                 }
                 else if ((domChildElement != null) && (domChildElement.LocalName != "script") && (domChildElement.LocalName != "style"))
                 {
