@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -10,14 +11,14 @@ namespace ObveRo.Tests
     /// <summary>
     /// Pages written to a folder of the tests, and an HTTP server on 127.0.0.1 that serves them. A path that is
     /// no file is answered with a page titled "Answer" that shows the request; /secure/ asks for Basic authorisation.
+    /// The last request to each path is kept, with its authorisation.
     /// </summary>
     public sealed class PageServer
     {
         public static readonly PageServer Shared = new PageServer();
         public readonly string sRoot = Path.Combine(Path.GetTempPath(), "obvero-tests-" + Guid.NewGuid().ToString("N"));
         public readonly string sBaseUrl;
-        public string sLastRequest = "";
-        public string sLastAuthorization;
+        public readonly ConcurrentDictionary<string, string> htLastRequests = new ConcurrentDictionary<string, string>();
         private readonly HttpListener listener = new HttpListener();
 
         private PageServer()
@@ -55,6 +56,8 @@ namespace ObveRo.Tests
                 string sBody = new StreamReader(request.InputStream).ReadToEnd();
                 string sPath = Path.Combine(sRoot, request.Url.AbsolutePath.TrimStart('/'));
                 string sAuthorization = request.Headers["Authorization"];
+                string sRequest = request.HttpMethod + " " + request.Url.PathAndQuery + " " + sBody + ((sAuthorization == null) ? "" : " [" + sAuthorization + "]");
+                htLastRequests[request.Url.AbsolutePath] = sRequest;
                 byte[] bAnswer;
                 if (request.Url.AbsolutePath.StartsWith("/secure/") && (sAuthorization == null))
                 {
@@ -68,9 +71,7 @@ namespace ObveRo.Tests
                 }
                 else
                 {
-                    sLastAuthorization = sAuthorization;
-                    sLastRequest = request.HttpMethod + " " + request.Url.PathAndQuery + " " + sBody;
-                    bAnswer = Encoding.UTF8.GetBytes("<html><head><title>Answer</title></head><body><p>" + WebUtility.HtmlEncode(sLastRequest) + "</p></body></html>");
+                    bAnswer = Encoding.UTF8.GetBytes("<html><head><title>Answer</title></head><body><p>" + WebUtility.HtmlEncode(sRequest) + "</p></body></html>");
                 }
                 context.Response.OutputStream.Write(bAnswer, 0, bAnswer.Length);
                 context.Response.Close();
