@@ -149,9 +149,19 @@ namespace SHDocVw
             Refresh();
         }
 
+        internal bool CanGoBack
+        {
+            get { return iHistoryIndex > 0; }
+        }
+
+        internal bool CanGoForward
+        {
+            get { return iHistoryIndex < alHistory.Count - 1; }
+        }
+
         public void GoBack()
         {
-            if (iHistoryIndex > 0)
+            if (CanGoBack)
             {
                 iHistoryIndex--;
                 Refresh();
@@ -160,7 +170,7 @@ namespace SHDocVw
 
         public void GoForward()
         {
-            if (iHistoryIndex < alHistory.Count - 1)
+            if (CanGoForward)
             {
                 iHistoryIndex++;
                 Refresh();
