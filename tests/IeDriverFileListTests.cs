@@ -1,5 +1,4 @@
 using System.Collections;
-using System.IO;
 using Xunit;
 
 namespace ObveRo.Tests

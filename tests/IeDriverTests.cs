@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Xml;
-using SHDocVw;
 using Xunit;
 
 namespace ObveRo.Tests
@@ -107,6 +105,21 @@ namespace ObveRo.Tests
             Assert.StartsWith(" Ann", File.ReadAllText(sText));
             ieDriver.CreateHtmlFileFromDocument(sText);
             Assert.StartsWith("<h1>Report</h1><p>Total count: <b>42</b></p>", File.ReadAllText(sText));
+        }
+
+        [Fact]
+        public void JobsThatNeedWindowsOrIeComLogTheirFailure()
+        {
+            StringWriter swLog = new StringWriter();
+            IeDriver ieDriver = Open(server.WritePage("com.html", "Com", "text"));
+            ieDriver.InitializeCaptureLog(new XmlTextWriter(swLog));
+            Assert.Null(ieDriver.GetIeDocumentFromHwnd(IntPtr.Zero));
+            Assert.Null(ieDriver.GetIeDocumentFromHwnd(new IntPtr(ieDriver.GetIeHandle())));
+            ieDriver.ViewSource();
+            ieDriver.Find();
+            Assert.Contains("GetIeDocumentFromHwnd() ", swLog.ToString());
+            Assert.Contains("ViewSource() ", swLog.ToString());
+            Assert.Contains("Find() ", swLog.ToString());
         }
 
         [Fact]

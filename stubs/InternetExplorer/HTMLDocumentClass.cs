@@ -28,7 +28,7 @@ namespace mshtml
             htmlWindow = new HTMLWindow2Class(this);
         }
 
-        public string url { get; private set; }
+        internal string url { get; private set; }
 
         public string title
         {
@@ -46,7 +46,7 @@ namespace mshtml
             get { return Wrap(domDocument.Body); }
         }
 
-        public IHTMLElement documentElement
+        internal IHTMLElement documentElement
         {
             get { return Wrap(domDocument.DocumentElement); }
         }
@@ -82,7 +82,7 @@ namespace mshtml
             return Collect(domDocument.GetElementsByTagName(v));
         }
 
-        public bool execCommand(string cmdID, bool showUI = false, object value = null)
+        public bool execCommand(string cmdID, bool showUI, object value)
         {
             switch (cmdID.ToLowerInvariant())
             {
@@ -97,7 +97,7 @@ namespace mshtml
             }
         }
 
-        public object open(string url = "text/html", object name = null, object features = null, object replace = null)
+        public object open(string url, object name, object features, object replace)
         {
             InternetExplorerClass ieWindow = new InternetExplorerClass();
             ieWindow.Navigate(new Uri(new Uri(this.url), url).AbsoluteUri, null);
@@ -170,9 +170,9 @@ namespace mshtml
         }
 
         /// <summary>By position when name is a number, else the index-th element whose id or name is name.</summary>
-        public object item(object name = null, object index = null)
+        public object item(object name, object index)
         {
-            int iIndex = (index == null) ? 0 : Convert.ToInt32(index);
+            int iIndex = Convert.ToInt32(index);
             List<HTMLElementClass> alMatches = alElements;
             if (!(name is int))
             {
@@ -202,7 +202,7 @@ namespace mshtml
             htmlDocument = htmlOwner;
         }
 
-        public object execScript(string code, string language = "JScript")
+        public object execScript(string code, string language)
         {
             return htmlDocument.RunScript(code);
         }

@@ -7,7 +7,7 @@ namespace mshtml
     public interface IHTMLElementCollection : IEnumerable
     {
         int length { get; }
-        object item(object name = null, object index = null);
+        object item(object name, object index);
     }
 
     public interface IHTMLElement
@@ -67,7 +67,7 @@ namespace mshtml
 
     public interface HTMLWindow2
     {
-        object execScript(string code, string language = "JScript");
+        object execScript(string code, string language);
     }
 
     public interface IHTMLDocument2
@@ -79,8 +79,8 @@ namespace mshtml
         string title { get; set; }
         object Script { get; }
         HTMLWindow2 parentWindow { get; }
-        bool execCommand(string cmdID, bool showUI = false, object value = null);
-        object open(string url = "text/html", object name = null, object features = null, object replace = null);
+        bool execCommand(string cmdID, bool showUI, object value);
+        object open(string url, object name, object features, object replace);
     }
 
     public interface HTMLDocument : IHTMLDocument2
