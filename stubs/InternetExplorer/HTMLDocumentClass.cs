@@ -18,7 +18,7 @@ namespace mshtml
         private IHTMLElement htmlActiveElement;
         private Engine jsEngine;
         internal readonly InternetExplorerClass ieBrowser;
-        internal readonly IDocument domDocument;
+        private readonly IDocument domDocument;
 
         internal HTMLDocumentClass(InternetExplorerClass ieOwner, string sUrl, string sHtml)
         {
@@ -33,7 +33,6 @@ namespace mshtml
         public string title
         {
             get { return domDocument.Title ?? ""; }
-            set { domDocument.Title = value; }
         }
 
         public IHTMLElementCollection all

@@ -76,7 +76,7 @@ namespace mshtml
         IHTMLElement body { get; }
         IHTMLElement activeElement { get; }
         IHTMLElementCollection links { get; }
-        string title { get; set; }
+        string title { get; }
         object Script { get; }
         HTMLWindow2 parentWindow { get; }
         bool execCommand(string cmdID, bool showUI, object value);
