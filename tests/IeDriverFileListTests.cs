@@ -29,10 +29,7 @@ namespace ObveRo.Tests
 
         private IeDriver Open(string sName, string sBody)
         {
-            server.WritePage(sName, "Files", sBody);
-            IeDriver ieDriver = new IeDriver();
-            Assert.True(ieDriver.NavigateToUrl(server.sBaseUrl + sName, true));
-            return ieDriver;
+            return server.Open(sName, "Files", sBody);
         }
 
         [Fact]

@@ -22,13 +22,10 @@ namespace ObveRo.Tests
 
         private IeDriver OpenForm()
         {
-            server.WritePage("form.html", "Form", FORM_PAGE);
-            IeDriver ieDriver = new IeDriver();
-            Assert.True(ieDriver.NavigateToUrl(server.sBaseUrl + "form.html", true));
-            return ieDriver;
+            return server.Open("form.html", "Form", FORM_PAGE);
         }
 
-        private static void AssertAnswered(IeDriver ieDriver, string sRequest)
+        internal static void AssertAnswered(IeDriver ieDriver, string sRequest)
         {
             Assert.Equal("Answer", ieDriver.GetLocationName());
             Assert.True(ieDriver.CheckPageForMessage(sRequest), sRequest);
@@ -166,16 +163,12 @@ namespace ObveRo.Tests
 
         private IeDriver OpenLinks()
         {
-            IeDriver ieDriver = new IeDriver();
-            server.WritePage("links.html", "Links", "<a href=\"/answer?n=1\" class=\"old\">Report <i>one</i></a><a href=\"/answer?n=2\" class=\"new\">Report two</a>");
-            ieDriver.NavigateToUrl(server.sBaseUrl + "links.html", true);
-            return ieDriver;
+            return server.Open("links.html", "Links", "<a href=\"/answer?n=1\" class=\"old\">Report <i>one</i></a><a href=\"/answer?n=2\" class=\"new\">Report two</a>");
         }
 
-        private void AssertAnswered(IeDriver ieDriver, string sQuery)
+        private static void AssertAnswered(IeDriver ieDriver, string sQuery)
         {
-            Assert.Equal("Answer", ieDriver.GetLocationName());
-            Assert.True(ieDriver.CheckPageForMessage("GET /answer?" + sQuery));
+            IeDriverPageTests.AssertAnswered(ieDriver, "GET /answer?" + sQuery);
         }
 
         [Fact]

@@ -16,10 +16,7 @@ namespace ObveRo.Tests
 
         private IeDriver OpenForm()
         {
-            server.WritePage("scriptform.html", "Script form", IeDriverPageTests.FORM_PAGE);
-            IeDriver ieDriver = new IeDriver();
-            Assert.True(ieDriver.NavigateToUrl(server.sBaseUrl + "scriptform.html", true));
-            return ieDriver;
+            return server.Open("scriptform.html", "Script form", IeDriverPageTests.FORM_PAGE);
         }
 
         private static string SerializeBase64(object objValue)

@@ -42,6 +42,15 @@ namespace ObveRo.Tests
             return new Uri(sPath).AbsoluteUri;
         }
 
+        /// <summary>Writes a page and opens it over HTTP in a new IeDriver.</summary>
+        public IeDriver Open(string sName, string sTitle, string sBody)
+        {
+            WritePage(sName, sTitle, sBody);
+            IeDriver ieDriver = new IeDriver();
+            Xunit.Assert.True(ieDriver.NavigateToUrl(sBaseUrl + sName, true));
+            return ieDriver;
+        }
+
         public string TempFile(string sName)
         {
             return Path.Combine(sRoot, sName);
