@@ -267,14 +267,12 @@ namespace mshtml
             {
                 string sName = domField.GetAttribute("name");
                 string sType = (domField.GetAttribute("type") ?? "").ToLowerInvariant();
-                bool bInput = domField is IHtmlInputElement;
-                if (string.IsNullOrEmpty(sName) || Regex.IsMatch(sType, "^(submit|button|image|reset|file)$") || ((sType == "checkbox" || sType == "radio") && !domField.HasAttribute("checked")))
+                bool bCheckable = (sType == "checkbox") || (sType == "radio");
+                if (string.IsNullOrEmpty(sName) || Regex.IsMatch(sType, "^(submit|button|image|reset|file)$") || (bCheckable && !domField.HasAttribute("checked")))
                 {
                     continue;
                 }
-                foreach (string sValue in bInput ? new[] { domField.GetAttribute("value") ?? ((sType == "checkbox" || sType == "radio") ? "on" : "") }
-                    : (domField is IHtmlSelectElement) ? domField.QuerySelectorAll("option").Where(IsSelected).Select(o => o.GetAttribute("value") ?? o.TextContent).ToArray()
-                    : new[] { domField.TextContent })
+                foreach (string sValue in FieldValues(domField, bCheckable))
                 {
                     sbData.Append(sbData.Length > 0 ? "&" : "").Append(Uri.EscapeDataString(sName)).Append('=').Append(Uri.EscapeDataString(sValue));
                 }
@@ -288,6 +286,20 @@ namespace mshtml
             {
                 htmlDocument.ieBrowser.Navigate(sAction.Split('?')[0] + "?" + sbData, null);
             }
+        }
+
+        /// <summary>What a field sends: an input its value, a SELECT its selected options, a textarea its text.</summary>
+        private static string[] FieldValues(IElement domField, bool bCheckable)
+        {
+            if (domField is IHtmlInputElement)
+            {
+                return new[] { domField.GetAttribute("value") ?? (bCheckable ? "on" : "") };
+            }
+            if (domField is IHtmlSelectElement)
+            {
+                return domField.QuerySelectorAll("option").Where(IsSelected).Select(o => o.GetAttribute("value") ?? o.TextContent).ToArray();
+            }
+            return new[] { domField.TextContent };
         }
     }
 
