@@ -146,5 +146,21 @@ namespace ObveRo.Tests
             Assert.Equal("Notice: saved", File.ReadAllText(sText));
             Assert.False(ieDriver.LookForIeWindowByTitle(sTitle));
         }
+
+        [Fact]
+        public void NewIeWindowIsClosedByTheMessageItShowsAndOnlyThatOne()
+        {
+            string sId = Guid.NewGuid().ToString();
+            IeDriver ieDriver = new IeDriver();
+            Open(server.WritePage("rejected.html", "Rejected " + sId, "<p>Upload " + sId + " rejected</p>"));
+            IeDriver ieOther = Open(server.WritePage("accepted.html", "Accepted " + sId, "<p>Upload " + sId + " accepted</p>"));
+            Assert.False(ieDriver.CheckForAndCloseNewIeWindowByMessage("Upload " + sId + " lost"));
+            Assert.True(ieDriver.LookForIeWindowByTitle("Rejected " + sId));
+            Assert.True(ieDriver.CheckForAndCloseNewIeWindowByMessage("upload " + sId.ToUpper() + " REJECTED"));
+            Assert.False(ieDriver.LookForIeWindowByTitle("Rejected " + sId));
+            Assert.True(ieDriver.LookForIeWindowByTitle("Accepted " + sId));
+            ieOther.Quit();
+            ieDriver.Quit();
+        }
     }
 }

@@ -90,6 +90,22 @@ namespace ObveRo.Tests
         }
 
         [Fact]
+        public void NewIeWindowIsClosedByTheMessageItShowsAndOnlyThatOne()
+        {
+            string sId = Guid.NewGuid().ToString();
+            WebDriver webDriver = OpenWebDriver(new StringWriter());
+            IeDriver ieOther = new IeDriver();
+            new IeDriver().NavigateToUrl(server.WritePage("webrejected.html", "Web rejected " + sId, "<p>Upload " + sId + " rejected</p>"), true);
+            Assert.False(webDriver.CheckForAndCloseNewIeWindowByMessage("Upload " + sId + " lost"));
+            ieOther.NavigateToUrl(server.WritePage("webaccepted.html", "Web accepted " + sId, "<p>Upload " + sId + " accepted</p>"), true);
+            Assert.True(webDriver.LookForIeWindowByTitle("Web rejected " + sId));
+            Assert.True(webDriver.CheckForAndCloseNewIeWindowByMessage("upload " + sId.ToUpper() + " REJECTED"));
+            Assert.False(webDriver.LookForIeWindowByTitle("Web rejected " + sId));
+            Assert.True(webDriver.LookForIeWindowByTitle("Web accepted " + sId));
+            ieOther.Quit();
+        }
+
+        [Fact]
         public void DownloadFileCopiesTheServedFile()
         {
             File.WriteAllText(server.TempFile("webreport.txt"), "web report");

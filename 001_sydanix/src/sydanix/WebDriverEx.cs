@@ -168,6 +168,7 @@ namespace ObveRo
 						}
 					}
 				} // End while
+				if(!dropBoxFound) break;
 			} // End while searching for SELECT element
 
 			if(dropBoxFound)

@@ -3296,6 +3296,19 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
         {
             WriteCaptureLogMessage("Found IE Window with Title '" + ie.LocationName + "'", 0);
             WriteCaptureLogMessage("Found IE Window for URL '" + ie.LocationURL + "'", 0);
+            HTMLDocument htmlDocument = ie.Document as HTMLDocument;
+            if ((myIeInterface == null) && (htmlDocument != null))
+            {
+                foreach (IHTMLElement htmlElement in htmlDocument.all)
+                {
+                    if ((htmlElement.innerText != null) && (htmlElement.innerText.ToUpper().IndexOf(sMessage.ToUpper()) >= 0))
+                    {
+                        WriteCaptureLogMessage("Found message '" + sMessage + "' in IE session window", 0);
+                        myIeInterface = ie;
+                        break;
+                    }
+                }
+            }
         }
         WriteCaptureLogMessage("IE Driver method GetIeBrowserInterfaceByMessage() complete", 0);
         return myIeInterface;

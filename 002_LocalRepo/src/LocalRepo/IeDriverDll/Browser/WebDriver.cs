@@ -1018,6 +1018,7 @@ namespace ObveRo
 				else
 				{
 					WriteCaptureLogMessage("Could not find drop box '" + sDropBoxName + "'", 0);
+					bContinue = false;
 				}
 			}
 			WriteCaptureLogMessage("Web Driver method SetDropBoxWithFilter() complete", 0);
@@ -1066,6 +1067,7 @@ namespace ObveRo
 						}
 					}
 				}
+				bContinue = bFound;
 			}
 			if (bFound)
 			{
@@ -3483,6 +3485,19 @@ namespace ObveRo
 			{
 				WriteCaptureLogMessage("Found IE Window with Title '" + ieWindow.LocationName + "'", 0);
 				WriteCaptureLogMessage("Found IE Window for URL '" + ieWindow.LocationURL + "'", 0);
+				HTMLDocument doc = ieWindow.Document as HTMLDocument;
+				if ((returnng == null) && (doc != null))
+				{
+					foreach (IHTMLElement ieElement in doc.all)
+					{
+						if ((ieElement.innerText != null) && (ieElement.innerText.ToUpper().IndexOf(sMessage.ToUpper()) >= 0))
+						{
+							WriteCaptureLogMessage("Found message '" + sMessage + "' in IE session window", 0);
+							returnng = ieWindow;
+							break;
+						}
+					}
+				}
 			}
 			WriteCaptureLogMessage("Web Driver method GetIeBrowserInterfaceByMessage() complete", 0);
 			return returnng;
