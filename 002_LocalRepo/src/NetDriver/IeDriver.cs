@@ -3296,18 +3296,9 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
         {
             WriteCaptureLogMessage("Found IE Window with Title '" + ie.LocationName + "'", 0);
             WriteCaptureLogMessage("Found IE Window for URL '" + ie.LocationURL + "'", 0);
-            HTMLDocument htmlDocument = ie.Document as HTMLDocument;
-            if ((myIeInterface == null) && (htmlDocument != null))
+            if ((myIeInterface == null) && (ie.Document is HTMLDocument) && new IeDriver(ie, this.IedXmlCaptureWriter).CheckPageForMessage(sMessage))
             {
-                foreach (IHTMLElement htmlElement in htmlDocument.all)
-                {
-                    if ((htmlElement.innerText != null) && (htmlElement.innerText.ToUpper().IndexOf(sMessage.ToUpper()) >= 0))
-                    {
-                        WriteCaptureLogMessage("Found message '" + sMessage + "' in IE session window", 0);
-                        myIeInterface = ie;
-                        break;
-                    }
-                }
+                myIeInterface = ie;
             }
         }
         WriteCaptureLogMessage("IE Driver method GetIeBrowserInterfaceByMessage() complete", 0);

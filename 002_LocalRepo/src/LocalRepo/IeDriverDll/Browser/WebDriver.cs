@@ -3485,18 +3485,9 @@ namespace ObveRo
 			{
 				WriteCaptureLogMessage("Found IE Window with Title '" + ieWindow.LocationName + "'", 0);
 				WriteCaptureLogMessage("Found IE Window for URL '" + ieWindow.LocationURL + "'", 0);
-				HTMLDocument doc = ieWindow.Document as HTMLDocument;
-				if ((returnng == null) && (doc != null))
+				if ((returnng == null) && (ieWindow.Document is HTMLDocument) && new IeDriver(ieWindow, this.IedXmlCaptureWriter).CheckPageForMessage(sMessage))
 				{
-					foreach (IHTMLElement ieElement in doc.all)
-					{
-						if ((ieElement.innerText != null) && (ieElement.innerText.ToUpper().IndexOf(sMessage.ToUpper()) >= 0))
-						{
-							WriteCaptureLogMessage("Found message '" + sMessage + "' in IE session window", 0);
-							returnng = ieWindow;
-							break;
-						}
-					}
+					returnng = ieWindow;
 				}
 			}
 			WriteCaptureLogMessage("Web Driver method GetIeBrowserInterfaceByMessage() complete", 0);
