@@ -132,6 +132,7 @@ namespace mshtml
             return RunScript("(function(){" + sHandler + "\n})()");
         }
 
+        /// <summary>The one wrapper of an element; ShellWindows lets other threads read this page too.</summary>
         internal HTMLElementClass Wrap(IElement domElement)
         {
             if (domElement == null)
@@ -139,10 +140,13 @@ namespace mshtml
                 return null;
             }
             HTMLElementClass htmlElement;
-            if (!htElements.TryGetValue(domElement, out htmlElement))
+            lock (htElements)
             {
-                htmlElement = HTMLElementClass.Create(this, domElement);
-                htElements[domElement] = htmlElement;
+                if (!htElements.TryGetValue(domElement, out htmlElement))
+                {
+                    htmlElement = HTMLElementClass.Create(this, domElement);
+                    htElements[domElement] = htmlElement;
+                }
             }
             return htmlElement;
         }
