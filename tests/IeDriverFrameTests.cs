@@ -17,9 +17,7 @@ namespace ObveRo.Tests
             File.WriteAllText(server.TempFile("nest-" + sPage), "<html><body><iframe name=\"inner\" src=\"" + sPage + "\"></iframe></body></html>");
             File.WriteAllText(server.TempFile("top-" + sPage), "<html><head><title>Frames</title></head><frameset cols=\"50%,50%\">" +
                 "<frame name=\"main\" src=\"" + sPage + "\"><frame name=\"nest\" src=\"nest-" + sPage + "\"></frameset></html>");
-            IeDriver ieDriver = new IeDriver();
-            Assert.True(ieDriver.NavigateToUrl(server.sBaseUrl + "top-" + sPage, true));
-            return ieDriver;
+            return PageServer.OpenInNewIeDriver(server.sBaseUrl + "top-" + sPage);
         }
 
         private IeDriver OpenForm()

@@ -10,13 +10,6 @@ namespace ObveRo.Tests
     {
         private readonly PageServer server = PageServer.Shared;
 
-        private IeDriver Open(string sUrl)
-        {
-            IeDriver ieDriver = new IeDriver();
-            Assert.True(ieDriver.NavigateToUrl(sUrl, true));
-            return ieDriver;
-        }
-
         [Fact]
         public void CaptureLogRecordsEachMethodStartAndEnd()
         {
@@ -34,7 +27,7 @@ namespace ObveRo.Tests
         public void WindowIsShownHasItsOwnHandleAndLeavesShellWindowsOnQuit()
         {
             string sTitle = "Shown " + Guid.NewGuid();
-            IeDriver ieDriver = Open(server.WritePage("shown.html", sTitle, "text"));
+            IeDriver ieDriver = PageServer.OpenInNewIeDriver(server.WritePage("shown.html", sTitle, "text"));
             IeDriver ieOther = new IeDriver();
             ieDriver.MakeVisible(true);
             Assert.True(ieDriver.GetIeBrowserInterfaceByTitle(sTitle).Visible);
@@ -48,7 +41,7 @@ namespace ObveRo.Tests
         [Fact]
         public void NavigateToUrlLoadsFileAndHttpPagesAndFailsOnAPageThatCannotBeLoaded()
         {
-            IeDriver ieDriver = Open(server.WritePage("nav.html", "Navigated", "text"));
+            IeDriver ieDriver = PageServer.OpenInNewIeDriver(server.WritePage("nav.html", "Navigated", "text"));
             Assert.Equal("Navigated", ieDriver.GetLocationName());
             Assert.EndsWith("/nav.html", ieDriver.GetLocationUrl());
             ieDriver.NavigateToUrl(server.sBaseUrl + "nav.html");
@@ -63,7 +56,7 @@ namespace ObveRo.Tests
         {
             string sFirst = server.WritePage("first.html", "First", "one");
             string sSecond = server.WritePage("second.html", "Second", "two");
-            IeDriver ieDriver = Open(sFirst);
+            IeDriver ieDriver = PageServer.OpenInNewIeDriver(sFirst);
             ieDriver.NavigateToUrl(sSecond, true);
             Assert.True(ieDriver.GoBack(true));
             Assert.Equal(sFirst, ieDriver.GetLocationUrl());
@@ -79,7 +72,7 @@ namespace ObveRo.Tests
         [Fact]
         public void WaitsEndWhenThePageIsLoadedAndTimeOutWhenNoneIs()
         {
-            IeDriver ieDriver = Open(server.WritePage("wait.html", "Wait", "text"));
+            IeDriver ieDriver = PageServer.OpenInNewIeDriver(server.WritePage("wait.html", "Wait", "text"));
             Assert.True(ieDriver.WaitForPage());
             ieDriver.WaitForPageLoad();
             Assert.True(ieDriver.CheckAndWaitForPageRefresh(1));
@@ -89,7 +82,7 @@ namespace ObveRo.Tests
         [Fact]
         public void PageTextIsReadFoundAndWrittenToFiles()
         {
-            IeDriver ieDriver = Open(server.WritePage("text.html", "Text",
+            IeDriver ieDriver = PageServer.OpenInNewIeDriver(server.WritePage("text.html", "Text",
                 "<h1>Report</h1><p>Total count: <b>42</b></p><table><tr><td>Owner <b>Ann</b></td></tr></table><p>Error 17 happened</p>"));
             Assert.Equal("42", ieDriver.GetBoldTextContentsInParagraph("Total"));
             Assert.Equal("Ann", ieDriver.GetBoldTextContentsInTableData("Owner"));
@@ -111,7 +104,7 @@ namespace ObveRo.Tests
         public void JobsThatNeedWindowsOrIeComLogTheirFailure()
         {
             StringWriter swLog = new StringWriter();
-            IeDriver ieDriver = Open(server.WritePage("com.html", "Com", "text"));
+            IeDriver ieDriver = PageServer.OpenInNewIeDriver(server.WritePage("com.html", "Com", "text"));
             ieDriver.InitializeCaptureLog(new XmlTextWriter(swLog));
             Assert.Null(ieDriver.GetIeDocumentFromHwnd(IntPtr.Zero));
             Assert.Null(ieDriver.GetIeDocumentFromHwnd(new IntPtr(ieDriver.GetIeHandle())));
@@ -129,7 +122,7 @@ namespace ObveRo.Tests
             IeDriver ieDriver = new IeDriver();
             Assert.False(ieDriver.LookForIeWindowByTitle(sTitle));
             Assert.Null(ieDriver.GetIeDriverObjectByTitle(sTitle));
-            Open(server.WritePage("window.html", sTitle, "<p>Notice: saved</p>"));
+            PageServer.OpenInNewIeDriver(server.WritePage("window.html", sTitle, "<p>Notice: saved</p>"));
             Assert.True(ieDriver.LookForIeWindowByTitle(sTitle.ToUpper()));
             Assert.Equal(sTitle, ieDriver.GetIeBrowserInterfaceByTitle(sTitle).LocationName);
             Assert.Equal(sTitle, ieDriver.GetIeDriverObjectByTitle(sTitle).GetLocationName());
@@ -137,10 +130,10 @@ namespace ObveRo.Tests
             Assert.False(ieDriver.CheckForAndCloseNewIeWindowByTitleAndMessage(sTitle, "absent"));
             Assert.True(ieDriver.CheckForAndCloseNewIeWindowByTitleAndMessage(sTitle, "saved"));
             Assert.False(ieDriver.CheckForNewIeWindowByTitle(sTitle));
-            Open(server.WritePage("window.html", sTitle, "<p>Notice: saved</p>"));
+            PageServer.OpenInNewIeDriver(server.WritePage("window.html", sTitle, "<p>Notice: saved</p>"));
             Assert.True(ieDriver.CheckForAndCloseNewIeWindow(sTitle));
             Assert.False(ieDriver.CheckForAndCloseNewIeWindow(sTitle));
-            Open(server.WritePage("window.html", sTitle, "<p>Notice: saved</p>"));
+            PageServer.OpenInNewIeDriver(server.WritePage("window.html", sTitle, "<p>Notice: saved</p>"));
             string sText = server.TempFile("window.txt");
             Assert.True(ieDriver.CreateTextFileFromNewIeWindow(sTitle, sText));
             Assert.Equal("Notice: saved", File.ReadAllText(sText));
@@ -152,8 +145,8 @@ namespace ObveRo.Tests
         {
             string sId = Guid.NewGuid().ToString();
             IeDriver ieDriver = new IeDriver();
-            Open(server.WritePage("rejected.html", "Rejected " + sId, "<p>Upload " + sId + " rejected</p>"));
-            IeDriver ieOther = Open(server.WritePage("accepted.html", "Accepted " + sId, "<p>Upload " + sId + " accepted</p>"));
+            PageServer.OpenInNewIeDriver(server.WritePage("rejected.html", "Rejected " + sId, "<p>Upload " + sId + " rejected</p>"));
+            IeDriver ieOther = PageServer.OpenInNewIeDriver(server.WritePage("accepted.html", "Accepted " + sId, "<p>Upload " + sId + " accepted</p>"));
             Assert.False(ieDriver.CheckForAndCloseNewIeWindowByMessage("Upload " + sId + " lost"));
             Assert.True(ieDriver.LookForIeWindowByTitle("Rejected " + sId));
             Assert.True(ieDriver.CheckForAndCloseNewIeWindowByMessage("upload " + sId.ToUpper() + " REJECTED"));

@@ -46,8 +46,14 @@ namespace ObveRo.Tests
         public IeDriver Open(string sName, string sTitle, string sBody)
         {
             WritePage(sName, sTitle, sBody);
+            return OpenInNewIeDriver(sBaseUrl + sName);
+        }
+
+        /// <summary>Opens a URL in a new IeDriver.</summary>
+        public static IeDriver OpenInNewIeDriver(string sUrl)
+        {
             IeDriver ieDriver = new IeDriver();
-            Xunit.Assert.True(ieDriver.NavigateToUrl(sBaseUrl + sName, true));
+            Xunit.Assert.True(ieDriver.NavigateToUrl(sUrl, true));
             return ieDriver;
         }
 

@@ -79,7 +79,7 @@ namespace ObveRo.Tests
             WebDriver webDriver = OpenWebDriver(new StringWriter());
             Assert.False(webDriver.LookForIeWindowByTitle(sTitle));
             Assert.Null(webDriver.GetIeDriverObjectByTitle(sTitle));
-            new IeDriver().NavigateToUrl(server.WritePage("webwindow.html", sTitle, "<a href=\"webfirst.html\">First</a>"), true);
+            PageServer.OpenInNewIeDriver(server.WritePage("webwindow.html", sTitle, "<a href=\"webfirst.html\">First</a>"));
             Assert.True(webDriver.LookForIeWindowByTitle(sTitle));
             IeDriver ieDriver = webDriver.GetIeDriverObjectByTitle(sTitle);
             Assert.Equal(sTitle, ieDriver.GetLocationName());
@@ -95,7 +95,7 @@ namespace ObveRo.Tests
             string sId = Guid.NewGuid().ToString();
             WebDriver webDriver = OpenWebDriver(new StringWriter());
             IeDriver ieOther = new IeDriver();
-            new IeDriver().NavigateToUrl(server.WritePage("webrejected.html", "Web rejected " + sId, "<p>Upload " + sId + " rejected</p>"), true);
+            PageServer.OpenInNewIeDriver(server.WritePage("webrejected.html", "Web rejected " + sId, "<p>Upload " + sId + " rejected</p>"));
             Assert.False(webDriver.CheckForAndCloseNewIeWindowByMessage("Upload " + sId + " lost"));
             ieOther.NavigateToUrl(server.WritePage("webaccepted.html", "Web accepted " + sId, "<p>Upload " + sId + " accepted</p>"), true);
             Assert.True(webDriver.LookForIeWindowByTitle("Web rejected " + sId));
