@@ -158,6 +158,7 @@ namespace ObveRo
 									else
 									if(ielem.innerText.Trim().Length == 0)
 									{
+										dropBoxFound = false;
 										break;
 									}
 									else
