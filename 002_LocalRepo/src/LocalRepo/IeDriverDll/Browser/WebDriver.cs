@@ -1002,7 +1002,8 @@ namespace ObveRo
 						else if (ieElement.innerText.Trim().Length == 0)
 						{
 							// this is the end - blanked all items and still couldn't find an option
-							break; // break out of the foreach loop but continue in the while loop
+							bFound = false;
+							break; // break out of the foreach loop and end the while loop
 						}
 						else
 						{
@@ -1058,7 +1059,8 @@ namespace ObveRo
 						else if (ieElement.innerText.Trim().Length == 0)
 						{
 							// this is the end - blanked all items and still couldn't find an option
-							break; // break out of the foreach loop but continue in the while loop
+							bFound = false;
+							break; // break out of the foreach loop and end the while loop
 						}
 						else
 						{
