@@ -74,11 +74,11 @@ namespace ObveRo.Tests
         }
 
         [Fact]
-        public void SaveFileAsWritesThePageToTheDeserializedPath()
+        public void SaveFileAsWritesThePageToThePath()
         {
             string sPath = server.TempFile("saved.html");
             IeDriver ieDriver = OpenForm();
-            ieDriver.SaveFileAs(SerializeBase64(sPath));
+            ieDriver.SaveFileAs(sPath);
             Assert.Contains("<legend>Order details</legend>", File.ReadAllText(sPath));
             Assert.Equal(42, IeDriver.DeserializeBase64(SerializeBase64(42)));
             Assert.Throws<SerializationException>(() => IeDriver.DeserializeBase64(SerializeBase64(new ArrayList { sPath })));

@@ -3573,7 +3573,7 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
             string replaceStr = sFilePath.Replace("\\", "\\\\");
             
             
-            pvaIn = DeserializeBase64(replaceStr);
+            pvaIn = replaceStr;
             
 
             ieMain.ExecWB(SHDocVw.OLECMDID.OLECMDID_SAVEAS, SHDocVw.OLECMDEXECOPT.OLECMDEXECOPT_DONTPROMPTUSER, ref pvaIn, ref pvaOut);
