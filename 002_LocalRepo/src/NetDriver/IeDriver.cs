@@ -269,10 +269,18 @@ public void WaitForPageLoad()
     WaitTimer.Interval = (double)(5000);
     WaitTimer.Start();
 
-    while ((ieMain.ReadyState != tagREADYSTATE.READYSTATE_COMPLETE) || ieMain.Busy)
+    System.Timers.Timer CancelTimer = new System.Timers.Timer();
+    CancelTimer.Elapsed += new ElapsedEventHandler(OnCancelTimer);
+    CancelTimer.Interval = (double)(60000);
+    CancelTimer.AutoReset = false;
+    CancelTimer.Start();
+
+    while (((ieMain.ReadyState != tagREADYSTATE.READYSTATE_COMPLETE) || ieMain.Busy) && (bWaitTimerCanceled == false))
     {
     }
     WaitTimer.Stop();
+    CancelTimer.Stop();
+    bWaitTimerCanceled = false;
     WriteCaptureLogMessage("IE Driver method WaitForPageLoad() complete", 0);
   }
 

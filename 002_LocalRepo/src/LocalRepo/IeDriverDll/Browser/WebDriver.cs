@@ -221,12 +221,21 @@ namespace ObveRo
 			timer.Interval = 5000; // five seconds
 			timer.Start();
 
-			while ((webMain.ReadyState != WebBrowserReadyState.Complete) || (webMain.IsBusy))
+			// Start a one-time cancel period
+			System.Timers.Timer cancelTimer = new System.Timers.Timer();
+			cancelTimer.Elapsed += new ElapsedEventHandler(OnCancelTimer); 
+			cancelTimer.Interval = 60000; // one minute
+			cancelTimer.AutoReset = false;
+			cancelTimer.Start();
+
+			while (((webMain.ReadyState != WebBrowserReadyState.Complete) || (webMain.IsBusy)) && !bWaitTimerCanceled)
 			{
 				// Just wait
 			}
 
 			timer.Stop();
+			cancelTimer.Stop();
+			this.bWaitTimerCanceled = false;
 
 			WriteCaptureLogMessage("Web Driver method WaitForPageLoad() complete", 0);
 		}
