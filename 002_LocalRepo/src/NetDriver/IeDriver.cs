@@ -3466,6 +3466,7 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
                 if (sOuterHtml.ToUpper().IndexOf(sInputElementValue.ToUpper()) >= 0)
                 {
                     htmlElement.click();
+                    continue;
                 }
             }
         }

@@ -3660,6 +3660,7 @@ namespace ObveRo
                         if (showString.ToUpper().IndexOf(sInputElementValue.ToUpper()) >= 0)
                         {
                             ieElement.click();
+                            continue;
                         }
                     }
                 }
