@@ -25,6 +25,10 @@ namespace ObveRo.Tests
         internal static readonly string MULTI_TABLE_PAGE = "<table>" + string.Format(MULTI_TABLE_ROW, "F101", "2026-01-05", "jan.pdf", "pdf")
             + string.Format(MULTI_TABLE_ROW, "F102", "2026-02-01", "feb.pdf", "pdf") + string.Format(MULTI_TABLE_ROW, "F103", "2026-01-07", "notes.doc", "doc")
             + "</table>" + FORM_TEXT_TABLE;
+
+        /// <summary>jan.pdf twice: in two rows of a multi-table, and in two tables of form text.</summary>
+        internal static readonly string TWICE_LISTED_PAGE = "<table>" + string.Format(MULTI_TABLE_ROW, "F104", "2026-01-05", "jan.pdf", "pdf")
+            + string.Format(MULTI_TABLE_ROW, "F105", "2026-01-09", "jan.pdf", "pdf") + "</table>" + FORM_TEXT_TABLE + FORM_TEXT_TABLE;
         private readonly PageServer server = PageServer.Shared;
 
         private IeDriver Open(string sName, string sBody)
@@ -57,14 +61,14 @@ namespace ObveRo.Tests
             Assert.Equal(new ArrayList { "b.doc" }, alNames);
             Assert.Equal(new ArrayList { "<a href=\"/files/b.doc\" class=\"old\">b.doc</a>" }, alLinks);
             Hashtable htFiles = new Hashtable();
-            ieDriver.GetFileNamesAndLinks(new ArrayList { "pdf" }, htFiles);
+            ieDriver.GetFileNamesAndLinks(new ArrayList { "pdf", ".pdf" }, htFiles);
             Assert.Equal(2, htFiles.Count);
             Assert.Equal("<a href=\"/files/a.pdf\">a.pdf</a>", htFiles["a.pdf"]);
             htFiles.Clear();
-            ieDriver.GetFileNamesAndLinks(new ArrayList { "pdf" }, new ArrayList { "old" }, htFiles);
+            ieDriver.GetFileNamesAndLinks(new ArrayList { "pdf" }, new ArrayList { "old", "class" }, htFiles);
             Assert.Equal(new[] { "c.pdf" }, htFiles.Keys);
             htFiles.Clear();
-            ieDriver.GetFileNamesAndLinksHref(new ArrayList { "pdf" }, htFiles);
+            ieDriver.GetFileNamesAndLinksHref(new ArrayList { "pdf", ".pdf" }, htFiles);
             Assert.Equal(2, htFiles.Count);
             Assert.Equal(server.sBaseUrl + "files/c.pdf", htFiles["c.pdf"]);
         }
@@ -121,6 +125,10 @@ namespace ObveRo.Tests
             htFiles.Clear();
             ieDriver.GetFileNamesAndLinksFromMultiTable(new ArrayList { "2025" }, new ArrayList { "pdf" }, htFiles);
             Assert.Empty(htFiles);
+            ieDriver = Open("twice.html", TWICE_LISTED_PAGE);
+            ieDriver.GetFileNamesAndLinksFromMultiTable(new ArrayList { "2026-01" }, new ArrayList { "pdf" }, htFiles);
+            Assert.Equal(server.sBaseUrl + "get?id=F104", htFiles["jan.pdf"]);
+            Assert.Equal(server.sBaseUrl + "get?id=F105", htFiles["jan.pdf1"]);
         }
     }
 }

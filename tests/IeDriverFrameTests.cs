@@ -144,6 +144,10 @@ namespace ObveRo.Tests
             Assert.Equal(server.sBaseUrl + "read?id=1", downloadFileData.FileViewLink);
             Assert.Equal(server.sBaseUrl + "download?id=1", downloadFileData.FileDownloadLink);
             Assert.Equal(server.sBaseUrl + "delete?id=1", downloadFileData.FileDeleteLink);
+            htFileData.Clear();
+            OpenFrames("frametwice.html", IeDriverFileListTests.TWICE_LISTED_PAGE).GetFileNamesAndLinksFromMultiTableInFrameList(alFrameList, htFileData);
+            Assert.Equal(2, htFileData.Count);
+            Assert.True(htFileData.ContainsKey("jan.pdf") && htFileData.ContainsKey("jan.pdf1"));
         }
     }
 }

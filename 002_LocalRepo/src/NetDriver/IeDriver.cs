@@ -1691,7 +1691,7 @@ public void GetFileNamesAndLinks(ArrayList alFileNames, ArrayList alFileLinks, A
                     WriteCaptureLogMessage("Found file name '" + htmlElement.innerHTML + "'", 0);
                     string sKey = htmlElement.innerText;
                     string sValue = htmlElement.outerHTML;
-                    htFileList.Add(sKey, sValue);
+                    htFileList[sKey] = sValue;
                 }
             }
         }
@@ -1720,7 +1720,7 @@ public void GetFileNamesAndLinks(ArrayList alFileNames, ArrayList alFileLinks, A
                         WriteCaptureLogMessage("Found file name '" + htmlElement.innerHTML + "'", 0);
                         string sKey = htmlElement.innerText;
                         string sValue = htmlElement.outerHTML;
-                        htFileList.Add(sKey, sValue);
+                        htFileList[sKey] = sValue;
                     }
                     }
                 }
@@ -1749,7 +1749,7 @@ public void GetFileNamesAndLinks(ArrayList alFileNames, ArrayList alFileLinks, A
                 WriteCaptureLogMessage("Found file name '" + sInnerHTML + "'", 0);
                 string sKey = sInnerText;
                 string sValue = sHref;
-                htFileList.Add(sKey, sValue);
+                htFileList[sKey] = sValue;
             }
         }
     }
@@ -2124,6 +2124,11 @@ public void GetFileNamesAndLinksFromMultiTable(ArrayList alFileDates, ArrayList 
 
                                         if (bFoundDate && bFoundFileName != false && bFoundFileType != false && bFoundLink != false)
                                         {
+                                            int i = 1;
+                                            while (htFileList.ContainsKey(sFileName))
+                                            {
+                                                sFileName = sFileName.Trim() + i.ToString();
+                                            }
                                             htFileList.Add(sFileName, sFileLink);
                                         }
                                         //finished puteting all the data into place 
@@ -3139,6 +3144,11 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
                                                                     if (downLoadData.FileName != null)
                                                                     {
                                                                         string sTempFileName = downLoadData.FileName.Remove(0, 1);
+                                                                        int i = 1;
+                                                                        while (htFileData.ContainsKey(sTempFileName))
+                                                                        {
+                                                                            sTempFileName = sTempFileName.Trim() + i.ToString();
+                                                                        }
                                                                         htFileData.Add(sTempFileName, downLoadData);
                                                                     }
                                                                 }
@@ -3461,12 +3471,12 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
                 if (htmlInputElement.value.ToUpper().IndexOf(sInputElementValue.ToUpper()) >= 0)
                 {
                     htmlElement.click();
+                    continue;
                 }
                 string sOuterHtml = htmlElement.outerHTML;
                 if (sOuterHtml.ToUpper().IndexOf(sInputElementValue.ToUpper()) >= 0)
                 {
                     htmlElement.click();
-                    continue;
                 }
             }
         }

@@ -1618,7 +1618,7 @@ namespace ObveRo
 							WriteCaptureLogMessage("Found file name '" + ieElement.innerHTML + "'", 0);
 							string key = ieElement.innerText;
 							string value = ieElement.outerHTML;
-							htFileList.Add(key,value);
+							htFileList[key] = value;
 						}
 					}
 				}
@@ -1648,7 +1648,7 @@ namespace ObveRo
 									WriteCaptureLogMessage("Found file name '" + ieElement.innerHTML + "'", 0);
 									string key = ieElement.innerText;
 									string value = ieElement.outerHTML;
-									htFileList.Add(key,value);
+									htFileList[key] = value;
 								}
 							}
 						}
@@ -1678,7 +1678,7 @@ namespace ObveRo
 						WriteCaptureLogMessage("Found file name '" + sInnerHtml + "'", 0);
 						string key = sInnerText;
 						string value = sHref;
-						htFileList.Add(key,value);
+						htFileList[key] = value;
 					}
 				}
 			}
@@ -1740,7 +1740,7 @@ namespace ObveRo
 								if ((sDate != null) && (key.ToUpper().IndexOf(sDate.ToUpper()) > 0))
 								{
 									WriteCaptureLogMessage("Found file name '" + ieElement.innerHTML + "'", 0);
-									htFileList.Add(key,value);
+									htFileList[key] = value;
 								}
 							}
 						}
@@ -1822,7 +1822,7 @@ namespace ObveRo
 								if ((sDate != null) && (key.ToUpper().IndexOf(sDate.ToUpper()) > 0))
 								{
 									WriteCaptureLogMessage("Found file name '" + ieElement.innerHTML + "'", 0);
-									htFileList.Add(key,value);
+									htFileList[key] = value;
 								}
 							}
 						}
@@ -3331,6 +3331,11 @@ namespace ObveRo
 																		if (tempData.FileName != null)
 																		{
 																			string sStringToProcess = tempData.FileName.Remove(0,1);
+																			int iCount = 1;
+																			while (htFileData.ContainsKey(sStringToProcess))
+																			{
+																				sStringToProcess = sStringToProcess.Trim() + iCount.ToString();
+																			}
 																			htFileData.Add(sStringToProcess,tempData);
 																		}
 																	}
@@ -3654,13 +3659,13 @@ namespace ObveRo
                         if (inputElement.value.ToUpper().IndexOf(sInputElementValue.ToUpper()) >= 0)
                         {
                             ieElement.click();
+                            continue;
                         }
 
                         string showString = ieElement.outerHTML;
                         if (showString.ToUpper().IndexOf(sInputElementValue.ToUpper()) >= 0)
                         {
                             ieElement.click();
-                            continue;
                         }
                     }
                 }
