@@ -3493,7 +3493,7 @@ namespace ObveRo
 
 		public InternetExplorer GetIeBrowserInterfaceByMessage(string sMessage)
 		{		
-			InternetExplorer returnng = null;
+			InternetExplorer myIeInterface = null;
 			WriteCaptureLogMessage("Web Driver method GetIeBrowserInterfaceByMessage() accessed", 0);
 			SHDocVw.ShellWindows shellWindows;
 			shellWindows = new ShellWindows();
@@ -3501,62 +3501,62 @@ namespace ObveRo
 			{
 				WriteCaptureLogMessage("Found IE Window with Title '" + ieWindow.LocationName + "'", 0);
 				WriteCaptureLogMessage("Found IE Window for URL '" + ieWindow.LocationURL + "'", 0);
-				if ((returnng == null) && (ieWindow.Document is HTMLDocument) && new IeDriver(ieWindow, this.IedXmlCaptureWriter).CheckPageForMessage(sMessage))
+				if ((myIeInterface == null) && (ieWindow.Document is HTMLDocument) && new IeDriver(ieWindow, this.IedXmlCaptureWriter).CheckPageForMessage(sMessage))
 				{
-					returnng = ieWindow;
+					myIeInterface = ieWindow;
 				}
 			}
 			WriteCaptureLogMessage("Web Driver method GetIeBrowserInterfaceByMessage() complete", 0);
-			return returnng;
+			return myIeInterface;
 		}
 
 		public bool CheckForNewIeWindowByTitle(string sTitle)
 		{		
-			bool returnng = false;
+			bool bResult = false;
 			WriteCaptureLogMessage("Web Driver method CheckForNewIeWindowByTitle() accessed", 0);
 			InternetExplorer ieWindow = GetIeBrowserInterfaceByTitle(sTitle);
 			if (ieWindow != null)
 			{
 				WriteCaptureLogMessage("Obtained interface to IE session '" + ieWindow.LocationURL + "'", 0);
-				returnng = true ;
+				bResult = true ;
 			}
 			WriteCaptureLogMessage("Web Driver method CheckForNewIeWindowByTitle() complete", 0);
-			return returnng;
+			return bResult;
 		}
 
 		public bool CheckForAndCloseNewIeWindow(string sTitle)
 		{		
-			bool returnng = false;
+			bool bResult = false;
 			WriteCaptureLogMessage("Web Driver method CheckForAndCloseNewIeWindow() accessed", 0);
 			InternetExplorer ieWindow = GetIeBrowserInterfaceByTitle(sTitle);
 			if (ieWindow != null)
 			{
 				WriteCaptureLogMessage("Obtained interface to IE session '" + ieWindow.LocationURL + "'", 0);
 				ieWindow.Quit();
-				returnng= true;
+				bResult= true;
 			}
 			WriteCaptureLogMessage("Web Driver method CheckForAndCloseNewIeWindow() complete", 0);
-			return returnng;
+			return bResult;
 		}
 
 		public bool CheckForAndCloseNewIeWindowByMessage(string sMessage)
 		{		
-			bool returnng = false;
+			bool bResult = false;
 			WriteCaptureLogMessage("Web Driver method CheckForAndCloseNewIeWindowByMessage() accessed", 0);
 			InternetExplorer ieWindow = GetIeBrowserInterfaceByMessage(sMessage);
 			if (ieWindow != null)
 			{
 				WriteCaptureLogMessage("Obtained interface to IE session '" + ieWindow.LocationURL + "'", 0);
 				ieWindow.Quit();
-				returnng= true;
+				bResult= true;
 			}
 			WriteCaptureLogMessage("Web Driver method CheckForAndCloseNewIeWindowByMessage() complete", 0);
-			return returnng;
+			return bResult;
 		}
 
 		public bool CheckForAndCloseNewIeWindowByTitleAndMessage(string sTitle, string sMessage)
 		{		
-			bool returnng = false;
+			bool bResult = false;
 			WriteCaptureLogMessage("Web Driver method CheckForAndCloseNewIeWindowByTitleAndMessage() accessed", 0);
 			InternetExplorer ieWindow = GetIeBrowserInterfaceByTitle(sTitle);
 			if (ieWindow != null)
@@ -3573,19 +3573,19 @@ namespace ObveRo
 						{
 							WriteCaptureLogMessage("Found message '" + sMessage + "' in IE session window", 0);
 							ieWindow.Quit();
-							returnng = true;
+							bResult = true;
 							break;
 						}
 					}
 				}
 			}
 			WriteCaptureLogMessage("Web Driver method CheckForAndCloseNewIeWindowByTitleAndMessage() complete", 0);
-			return returnng;
+			return bResult;
 		}
 
 		public bool CreateTextFileFromNewIeWindow(string sTitle, string sFilePathName)
 		{		
-			bool returnng = false;
+			bool bResult = false;
 			WriteCaptureLogMessage("Web Driver method CreateTextFileFromNewIeWindow() accessed", 0);
 			InternetExplorer ieWindow = GetIeBrowserInterfaceByTitle(sTitle);
 			if (ieWindow != null)
@@ -3598,10 +3598,10 @@ namespace ObveRo
 				webStream.Close();
 
 				ieWindow.Quit();
-				returnng = true;
+				bResult = true;
 			}
 			WriteCaptureLogMessage("Web Driver method CreateTextFileFromNewIeWindow() complete", 0);
-			return returnng;
+			return bResult;
 		}
 
         // We now use the IHTMLDocument2 definition from Microsoft.mshtml 
