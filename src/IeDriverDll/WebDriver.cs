@@ -2142,8 +2142,8 @@ namespace ObveRo
 														{
 															// Now we know that this is the right table
 															// But also get the ID has so that we can identify the file it refers to
-															IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.all;
-															foreach (IHTMLSpanElement spanElement in IECCollection)
+															IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.all;
+															foreach (IHTMLSpanElement spanElement in childElements4)
 															{
 																IHTMLElement idElement = (IHTMLElement) spanElement;
 																sFileID = idElement.id.Substring(0,idElement.id.LastIndexOf('_'));
@@ -2161,8 +2161,8 @@ namespace ObveRo
 														if ((sTypeString != null) && outShowText.ToUpper().Contains(sTypeString.ToUpper()))
 														{
 															// First get the Filename
-															IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.all;
-															foreach (IHTMLSpanElement spanElement in IECCollection)
+															IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.all;
+															foreach (IHTMLSpanElement spanElement in childElements4)
 															{
 																// Then get the ID and ensure that this the one in the table
 																IHTMLElement idElement = (IHTMLElement) spanElement;
@@ -2185,8 +2185,8 @@ namespace ObveRo
 													{
 														if ((sTypeString != null) && outShowText.ToUpper().Contains(sTypeString.ToUpper()))
 														{
-															IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.all;
-															foreach (IHTMLSpanElement spanElement in IECCollection)
+															IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.all;
+															foreach (IHTMLSpanElement spanElement in childElements4)
 															{
 																// Then get the ID and ensure that this the one in the table
 																IHTMLElement idElement = (IHTMLElement) spanElement;
@@ -2210,8 +2210,8 @@ namespace ObveRo
 													if (showText.Contains(sFileID) && (sFileID.Length > 0))
 													{
 														// Found the link to download this one
-														IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.children;
-														foreach (IHTMLAnchorElement idElement in IECCollection)
+														IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.children;
+														foreach (IHTMLAnchorElement idElement in childElements4)
 														{
 															sLink = idElement.href;
 														}
@@ -3138,8 +3138,8 @@ namespace ObveRo
 														{
 															// Now we know that this is the right table
 															// But also get the ID has so that we can identify the file it refers to
-															IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.all;
-															foreach (IHTMLSpanElement spanElement in IECCollection)
+															IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.all;
+															foreach (IHTMLSpanElement spanElement in childElements4)
 															{
 																IHTMLElement idElement = (IHTMLElement) spanElement;
 																sFileID = idElement.id.Substring(0,idElement.id.LastIndexOf('_'));
@@ -3160,8 +3160,8 @@ namespace ObveRo
 														if ((sTypeString != null) && outShowText.ToUpper().Contains(sTypeString.ToUpper()))
 														{
 															// First get the Filename
-															IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.all;
-															foreach (IHTMLSpanElement spanElement in IECCollection)
+															IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.all;
+															foreach (IHTMLSpanElement spanElement in childElements4)
 															{
 																// Then get the ID and ensure that this the one in the table
 																IHTMLElement idElement = (IHTMLElement) spanElement;
@@ -3186,8 +3186,8 @@ namespace ObveRo
 													{
 														if ((sTypeString != null) && outShowText.ToUpper().Contains(sTypeString.ToUpper()))
 														{
-															IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.all;
-															foreach (IHTMLSpanElement spanElement in IECCollection)
+															IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.all;
+															foreach (IHTMLSpanElement spanElement in childElements4)
 															{
 																// Then get the ID and ensure that this the one in the table
 																IHTMLElement idElement = (IHTMLElement) spanElement;
@@ -3212,8 +3212,8 @@ namespace ObveRo
 													if (showText.Contains(sFileID) && (sFileID.Length > 0))
 													{
 														// Found the link to download this one
-														IHTMLElementCollection IECCollection = (IHTMLElementCollection) childElement3.children;
-														foreach (IHTMLAnchorElement idElement in IECCollection)
+														IHTMLElementCollection childElements4 = (IHTMLElementCollection) childElement3.children;
+														foreach (IHTMLAnchorElement idElement in childElements4)
 														{
 															sLink = idElement.href;
 														}
