@@ -3400,12 +3400,12 @@ namespace ObveRo
 				outResponse = (HttpWebResponse) wbr.GetResponse();
 				Stream stream = outResponse.GetResponseStream();
 				FileStream fileStream = new FileStream(sFilePath,FileMode.Create);
-				byte[]tempByte = new byte[256];
-				int tempInt = stream.Read(tempByte,0,tempByte.Length);
-				while (tempInt>0)
+				byte[]bytes = new byte[256];
+				int nRead = stream.Read(bytes,0,bytes.Length);
+				while (nRead>0)
 				{
-					fileStream.Write(tempByte,0,tempInt);
-					tempInt=stream.Read(tempByte,0,tempByte.Length);
+					fileStream.Write(bytes,0,nRead);
+					nRead=stream.Read(bytes,0,bytes.Length);
 				}
 				fileStream.Close();
 				stream.Close();
