@@ -3432,7 +3432,7 @@ namespace ObveRo
 				WriteCaptureLogMessage("Found IE Window with Title '" + ieWindow.LocationName + "'", 0);
 				WriteCaptureLogMessage("Found IE Window for URL '" + ieWindow.LocationURL + "'", 0);
 
-				sWindowName = (string)ieWindow.LocationName;
+				sWindowName = ieWindow.LocationName;
 				if (sWindowName.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
 				{
 					WriteCaptureLogMessage("Return IE Window Found", 0);
@@ -3455,7 +3455,7 @@ namespace ObveRo
                 shellWindows = new ShellWindows();
                 foreach (InternetExplorer ieWindow in shellWindows)
                 {
-                    string sWindowName = (string)ieWindow.LocationName;
+                    string sWindowName = ieWindow.LocationName;
                     if (sWindowName.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
                     {
                         returnValue = ieWindow;
@@ -3478,7 +3478,7 @@ namespace ObveRo
 			shellWindows = new ShellWindows();
 			foreach (InternetExplorer ieWindow in shellWindows)
 			{
-				string sWindowName = (string)ieWindow.LocationName;
+				string sWindowName = ieWindow.LocationName;
 				if (sWindowName.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
 				{
 					IeDriver result = new IeDriver(ieWindow,this.IedXmlCaptureWriter);
