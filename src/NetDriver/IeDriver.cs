@@ -3240,14 +3240,14 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
     {
         WriteCaptureLogMessage("IE Driver method LookForIeWindowByTitle() accessed", 0);
         ShellWindows shellWindows = new ShellWindowsClass();
-        string sLocationUrl;
+        string sWindowName;
 
         foreach (InternetExplorer ie in shellWindows)
         {
             WriteCaptureLogMessage("Found IE Window with Title '" + ie.LocationName + "'", 0);
             WriteCaptureLogMessage("Found IE Window for URL '" + ie.LocationURL + "'", 0);
-            sLocationUrl = ie.LocationName;
-            if (sLocationUrl.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
+            sWindowName = ie.LocationName;
+            if (sWindowName.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
             {
                 WriteCaptureLogMessage("Return IE Window Found", 0);
                 return true;
@@ -3268,8 +3268,8 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
 
             foreach (InternetExplorer ie in shellWindows)
             {
-                string sLocationUrl = ie.LocationName;
-                if (sLocationUrl.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
+                string sWindowName = ie.LocationName;
+                if (sWindowName.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
                 {
                     myIeInterface = ie;
                 }
@@ -3291,8 +3291,8 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
 
         foreach (InternetExplorer ie in shellWindows)
         {
-            string sLocationUrl = ie.LocationName;
-            if (sLocationUrl.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
+            string sWindowName = ie.LocationName;
+            if (sWindowName.ToUpper().IndexOf(sTitle.ToUpper()) >= 0)
             {
                 IeDriver myIeDriver = new IeDriver(ie, this.IedXmlCaptureWriter);
                 WriteCaptureLogMessage("IE Driver method GetIeDriverObjectByTitle() complete", 0);
