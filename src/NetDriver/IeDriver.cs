@@ -266,12 +266,12 @@ public void WaitForPageLoad()
     WriteCaptureLogMessage("IE Driver method WaitForPageLoad() accessed", 0);
     System.Timers.Timer WaitTimer = new System.Timers.Timer();
     WaitTimer.Elapsed += new ElapsedEventHandler(OnWaitTimer);
-    WaitTimer.Interval = (double)(5000);
+    WaitTimer.Interval = 5000;
     WaitTimer.Start();
 
     System.Timers.Timer CancelTimer = new System.Timers.Timer();
     CancelTimer.Elapsed += new ElapsedEventHandler(OnCancelTimer);
-    CancelTimer.Interval = (double)(60000);
+    CancelTimer.Interval = 60000;
     CancelTimer.AutoReset = false;
     CancelTimer.Start();
 
@@ -289,12 +289,12 @@ public bool WaitForPage()
     WriteCaptureLogMessage("IE Driver method WaitForPage() accessed", 0);
     System.Timers.Timer WaitTimer = new System.Timers.Timer();
     WaitTimer.Elapsed += new ElapsedEventHandler(OnWaitTimer);
-    WaitTimer.Interval = (double)(5000);
+    WaitTimer.Interval = 5000;
     WaitTimer.Start();
 
     System.Timers.Timer CancelTimer = new System.Timers.Timer();
     CancelTimer.Elapsed += new ElapsedEventHandler(OnCancelTimer);
-    CancelTimer.Interval = (double)(60000);
+    CancelTimer.Interval = 60000;
     CancelTimer.AutoReset = false;
     CancelTimer.Start();
 
@@ -756,7 +756,7 @@ public bool ClickLinkWithFilter(string sLinkName, string sFilter, bool bWait)
     WriteCaptureLogMessage("Searching for link '" + sLinkName + "' that contain the filter '" + sFilter + "'", 0);
     foreach (IHTMLElement htmlAllElement in htmlAllElements)
     {
-      htmlElement = (IHTMLElement)htmlAllElement;
+      htmlElement = htmlAllElement;
       if (htmlElement.tagName.ToUpper().Equals("A"))
       {
         sOuterHTML = htmlElement.outerHTML;
@@ -792,7 +792,7 @@ public bool ClickLinkWithoutFilter(string sLinkName, string sFilter, bool bWait)
     WriteCaptureLogMessage("Searching for link '" + sLinkName + "' while ignoring links with filter '" + sFilter + "'",0);
     foreach (IHTMLElement htmlAllElement in htmlAllElements)
     {
-      htmlElement = (IHTMLElement)htmlAllElement;
+      htmlElement = htmlAllElement;
       if (htmlElement.tagName.ToUpper().Equals("A"))
       {
         sOuterHTML = htmlElement.outerHTML;
@@ -998,9 +998,9 @@ public void ClickCheckbox(string sCheckBoxName, bool bWait)
     WriteCaptureLogMessage("IE Driver method GetEditBoxValue() accessed", 0);
     HTMLDocument htmlDocument = (HTMLDocument)ieMain.Document;
     HTMLInputElement inputElement = GetElement(sEditBoxName);
-    WriteCaptureLogMessage("Retrieved value '" + ((HTMLInputElement)inputElement).value + "' from edit box '" + sEditBoxName + "'", 0);
+    WriteCaptureLogMessage("Retrieved value '" + inputElement.value + "' from edit box '" + sEditBoxName + "'", 0);
     WriteCaptureLogMessage("IE Driver method GetEditBoxValue() complete", 0);
-    return ((HTMLInputElement)inputElement).value;
+    return inputElement.value;
 }
 
   public void SetEditBoxValue(string sEditBoxName, string sValue)
@@ -2355,7 +2355,7 @@ public bool ClickLinkInFrame(string sFrameName, string sLinkName, bool bWait)
     WriteCaptureLogMessage("Searching for link '" + sLinkName + "' in frame '" + sFrameName + "'", 0);
     foreach (IHTMLElement anchorLocation in anchorElements)
     { 
-      anchorElement = (IHTMLElement) anchorLocation;
+      anchorElement = anchorLocation;
       if (anchorElement.tagName.ToUpper().Equals("A"))
       {
         sOuterHTML = anchorElement.outerHTML;
@@ -2430,7 +2430,7 @@ public bool ClickImageInFrame(string sFrameName, string sImageId, bool bWait)
     WriteCaptureLogMessage("Searching for image '" + sImageId + "' in frame '" + sFrameName + "'", 0);
     foreach (IHTMLElement anchorLocation in anchorElements)
     { 
-      anchorElement = (IHTMLElement) anchorLocation;
+      anchorElement = anchorLocation;
       if (anchorElement.tagName.ToUpper().Equals("IMG"))
       {
         sOuterHTML = anchorElement.outerHTML;
@@ -2682,7 +2682,7 @@ public bool CheckFrameForMessage(string sFrameName, string sMessage)
     WriteCaptureLogMessage("Searching for message string '" + sMessage + "' in frame '" + sFrameName + "'", 0);
     foreach (IHTMLElement anchorLocation in anchorElements)
 	  { 
-      	anchorElement = (IHTMLElement) anchorLocation;
+      	anchorElement = anchorLocation;
       	if ((anchorElement.innerText != null) && (anchorElement.innerText.ToUpper().IndexOf(sMessage.ToUpper()) >= 0))
 	    {
             bMessageFound = true;
@@ -2734,7 +2734,7 @@ public string GetTableDataAfterBoldTextInFrame(string sFrameName, string sBoldTe
     WriteCaptureLogMessage("Searching for bold text '" + sBoldText + "' in frame '" + sFrameName + "'", 0);
     foreach (IHTMLElement htmlAllElement in htmlAllElements)
     { 
-     htmlElement = htmlAllElement as IHTMLElement;
+     htmlElement = htmlAllElement;
       if (htmlElement.tagName.ToUpper().Equals("B"))
       {
         sElementText = htmlElement.innerText;
