@@ -57,10 +57,9 @@ public void WriteCaptureLogMessage(String szLogMessage, int iMode)
 }
 public void WriteActivityFile(String szMessage)
 {
-  string FilePath = @IED_ACTIVITY_FILE;
-  if (File.Exists(FilePath) == false)
+  if (File.Exists(IED_ACTIVITY_FILE) == false)
   {
-    XmlTextWriter XmlActivityWriter = new XmlTextWriter(FilePath, null);
+    XmlTextWriter XmlActivityWriter = new XmlTextWriter(IED_ACTIVITY_FILE, null);
     XmlActivityWriter.Formatting = Formatting.Indented;
     XmlActivityWriter.WriteElementString(IED_ACTIVITY_MESSAGE, szMessage);
     XmlActivityWriter.Close();
@@ -3488,8 +3487,7 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
     {
         try
         {
-            HTMLDocument doc = (HTMLDocument)ieMain.Document;
-            return doc;
+            return (HTMLDocument)ieMain.Document;
         }
         catch
         {
@@ -3589,11 +3587,7 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
         try
         {
             //modify the path so that it would be replacing every occurence of '\' with "\\"
-            string replaceStr = sFilePath.Replace("\\", "\\\\");
-            
-            
-            pvaIn = replaceStr;
-            
+            pvaIn = sFilePath.Replace("\\", "\\\\");
 
             ieMain.ExecWB(SHDocVw.OLECMDID.OLECMDID_SAVEAS, SHDocVw.OLECMDEXECOPT.OLECMDEXECOPT_DONTPROMPTUSER, ref pvaIn, ref pvaOut);
             
