@@ -7,7 +7,7 @@ namespace ObveRo
 {
 	public class WebDriverEx : WebDriver
 	{
-		private HTMLInputElement GetElement2(String ElementName)
+		private HTMLInputElement GetElement(String ElementName)
 		{
 			this.WriteCaptureLogMessage("IE Driver method GetElement() accessed", 0);
 			HTMLDocument doc = (HTMLDocument)webMain.Document.DomDocument;
@@ -17,7 +17,7 @@ namespace ObveRo
 
 		public void SubmitFormThatEditBoxIsIn(String EditboxName) 
 		{
-			HTMLInputElement edit = GetElement2(EditboxName);
+			HTMLInputElement edit = GetElement(EditboxName);
 			IHTMLFormElement form = ((IHTMLInputElement)edit).form;
 			if(form != null)
 			{
