@@ -96,6 +96,8 @@ namespace ObveRo.Tests
             Assert.StartsWith("Report\r\nTotal count: 42", File.ReadAllText(sText));
             ieDriver.CreateTextFileFromDocumentTrimed(sText, "Owner");
             Assert.StartsWith(" Ann", File.ReadAllText(sText));
+            ieDriver.CreateTextFileFromDocumentTrimed(sText, "Absent");
+            Assert.StartsWith("Report\r\nTotal count: 42", File.ReadAllText(sText));
             ieDriver.CreateHtmlFileFromDocument(sText);
             Assert.StartsWith("<h1>Report</h1><p>Total count: <b>42</b></p>", File.ReadAllText(sText));
         }

@@ -1474,7 +1474,8 @@ namespace ObveRo
 
             HTMLDocument doc = (HTMLDocument)this.webMain.Document.DomDocument;
 			string getDocString = doc.body.innerText;
-			string outputString = getDocString.Remove(0, getDocString.IndexOf(sTrim) + sTrim.Length);
+			int iTrimIndex = getDocString.IndexOf(sTrim);
+			string outputString = (iTrimIndex < 0) ? getDocString : getDocString.Remove(0, iTrimIndex + sTrim.Length);
 
 			StreamWriter webStream = new StreamWriter(sFilePathName);
 			webStream.Write(outputString);

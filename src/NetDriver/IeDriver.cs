@@ -1582,7 +1582,8 @@ public void CreateTextFileFromDocumentTrimed(string sFilePathName, string sTrim)
     WriteCaptureLogMessage("IE Driver method CreateTextFileFromDocumentTrimed() accessed", 0);
     HTMLDocument htmlDocument = (HTMLDocument)ieMain.Document;
     string sRawBodyText = htmlDocument.body.innerText;
-    string sTrimedText = sRawBodyText.Remove(0, sRawBodyText.IndexOf(sTrim) + sTrim.Length);
+    int iTrimIndex = sRawBodyText.IndexOf(sTrim);
+    string sTrimedText = (iTrimIndex < 0) ? sRawBodyText : sRawBodyText.Remove(0, iTrimIndex + sTrim.Length);
     StreamWriter Writer = new StreamWriter(sFilePathName);
     Writer.Write(sTrimedText);
     Writer.Close();
