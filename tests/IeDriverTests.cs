@@ -110,6 +110,9 @@ namespace ObveRo.Tests
             ieDriver.InitializeCaptureLog(new XmlTextWriter(swLog));
             Assert.Null(ieDriver.GetIeDocumentFromHwnd(IntPtr.Zero));
             Assert.Null(ieDriver.GetIeDocumentFromHwnd(new IntPtr(ieDriver.GetIeHandle())));
+            Assert.Null(ieDriver.GetInnerHtmlFromHwnd(new IntPtr(ieDriver.GetIeHandle())));
+            ieDriver.ClickActiveElementFromHwnd(IntPtr.Zero);
+            ieDriver.ClickInputElementFromHwnd(IntPtr.Zero, "OK");
             ieDriver.ViewSource();
             ieDriver.Find();
             Assert.Contains("GetIeDocumentFromHwnd() ", swLog.ToString());

@@ -106,6 +106,17 @@ namespace ObveRo.Tests
         }
 
         [Fact]
+        [Fact]
+        public void HwndJobsWithNoDocumentLogTheFailureAndDoNothing()
+        {
+            StringWriter swLog = new StringWriter();
+            WebDriver webDriver = OpenWebDriver(swLog);
+            Assert.Null(webDriver.GetInnerHtmlFromHwnd(new IntPtr(1)));
+            webDriver.ClickActiveElementFromHwnd(IntPtr.Zero);
+            webDriver.ClickInputElementFromHwnd(IntPtr.Zero, "OK");
+            Assert.Contains("GetIeDocumentFromHwnd() ", swLog.ToString());
+        }
+
         public void DownloadFileCopiesTheServedFile()
         {
             File.WriteAllText(server.TempFile("webreport.txt"), "web report");

@@ -3637,17 +3637,26 @@ namespace ObveRo
 
         public string GetInnerHtmlFromHwnd(System.IntPtr hWnd)
         {
-            return GetIeDocumentFromHwnd(hWnd).body.innerHTML;
+            IHTMLDocument2 iDoc = GetIeDocumentFromHwnd(hWnd);
+            return (iDoc == null) ? null : iDoc.body.innerHTML;
         }
 
         public void ClickActiveElementFromHwnd(System.IntPtr hWnd)
         {
-            GetIeDocumentFromHwnd(hWnd).activeElement.click();
+            IHTMLDocument2 iDoc = GetIeDocumentFromHwnd(hWnd);
+            if (iDoc != null)
+            {
+                iDoc.activeElement.click();
+            }
         }
 
         public void ClickInputElementFromHwnd(System.IntPtr hWnd, string sInputElementValue)
         {
             IHTMLDocument2 iDoc = GetIeDocumentFromHwnd(hWnd);
+            if (iDoc == null)
+            {
+                return;
+            }
 
             IHTMLElementCollection elements = iDoc.all;
             foreach (IHTMLElement ieElement in elements)

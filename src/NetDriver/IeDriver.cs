@@ -3450,18 +3450,25 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
     public string GetInnerHtmlFromHwnd(IntPtr hWnd)
     {
         IHTMLDocument2 htmlDocument = GetIeDocumentFromHwnd(hWnd);
-        return htmlDocument.body.innerHTML;
+        return (htmlDocument == null) ? null : htmlDocument.body.innerHTML;
     }
 
     public void ClickActiveElementFromHwnd(IntPtr hWnd)
     {
         IHTMLDocument2 htmlDocument = GetIeDocumentFromHwnd(hWnd);
-        htmlDocument.activeElement.click();
+        if (htmlDocument != null)
+        {
+            htmlDocument.activeElement.click();
+        }
     }
 
     public void ClickInputElementFromHwnd(IntPtr hWnd, string sInputElementValue)
     {
         IHTMLDocument2 htmlDocument = GetIeDocumentFromHwnd(hWnd);
+        if (htmlDocument == null)
+        {
+            return;
+        }
         IHTMLElementCollection htmlAllElements = htmlDocument.all;
         foreach (IHTMLElement htmlElement in htmlAllElements)
         {
