@@ -54,18 +54,19 @@ namespace ObveRo.Tests
         [Fact]
         public void LinksAndImagesInAFrameLoadTheirPageThere()
         {
-            IeDriver ieDriver = OpenForm();
+            string sLinks = "<a href=\"/answer?item=1\">Item 1</a> <a href=\"/answer?item=2\">Item 2</a>" +
+                "<a href=\"/answer?edit=1\"><img src=\"edit1.gif\"></a> <a href=\"/answer?edit=2\"><img src=\"edit2.gif\"></a>";
+            IeDriver ieDriver = OpenFrames("framelinks.html", sLinks);
             Assert.False(ieDriver.ClickLinkInFrame("main", "Item 9", false));
-            Assert.True(ieDriver.ClickLinkInFrame("main", "Item 7", false));
-            AssertFrameAnswered(ieDriver, "GET /answer?item=7");
-            ieDriver = OpenForm();
+            Assert.True(ieDriver.ClickLinkInFrame("main", "item", false));
+            AssertFrameAnswered(ieDriver, "GET /answer?item=1");
             Assert.False(ieDriver.ClickLinkInFrameList(alFrameList, "Item 9", false));
-            Assert.True(ieDriver.ClickLinkInFrameList(alFrameList, "Item 7", false));
-            Assert.True(ieDriver.CheckFrameListForMessage(alFrameList, "GET /answer?item=7"));
-            ieDriver = OpenForm();
+            Assert.True(ieDriver.ClickLinkInFrameList(alFrameList, "item", false));
+            Assert.True(ieDriver.CheckFrameListForMessage(alFrameList, "GET /answer?item=1"));
+            ieDriver = OpenFrames("framelinks.html", sLinks);
             Assert.False(ieDriver.ClickImageInFrame("main", "logo.gif", false));
-            Assert.True(ieDriver.ClickImageInFrame("main", "edit.gif", false));
-            AssertFrameAnswered(ieDriver, "GET /answer?edit=7");
+            Assert.True(ieDriver.ClickImageInFrame("main", "gif", false));
+            AssertFrameAnswered(ieDriver, "GET /answer?edit=1");
         }
 
         [Fact]

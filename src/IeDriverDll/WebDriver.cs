@@ -814,6 +814,7 @@ namespace ObveRo
 						System.Threading.Thread.Sleep(3000);
 						ieElement.click();
                         bClicked = true;
+                        break;
 					}
 				}
 			}
@@ -2523,6 +2524,7 @@ namespace ObveRo
 						System.Threading.Thread.Sleep(3000);
 						ieElement.click();
 						returnStatus = true;
+						break;
 					}
 				}
 			}
@@ -2556,6 +2558,7 @@ namespace ObveRo
 						System.Threading.Thread.Sleep(3000);
 						ieElement.click();
 						returnStatus = true;
+						break;
 					}
 				}
 			}
@@ -2611,6 +2614,7 @@ namespace ObveRo
 						System.Threading.Thread.Sleep(3000);
 						ieElement.click();
 						returnStatus = true;
+						break;
 					}
 				}
 			}

@@ -2370,6 +2370,7 @@ public bool ClickLinkInFrame(string sFrameName, string sLinkName, bool bWait)
             System.Threading.Thread.Sleep(2000);
           }
           bFound = true;
+          break;
         }
       }
 	 }
@@ -2406,6 +2407,7 @@ public bool ClickLinkInFrame(string sFrameName, string sLinkName, bool bWait)
             System.Threading.Thread.Sleep(2000);
           }
           bFound = true;
+          break;
         }
       }
 	}
@@ -2445,6 +2447,7 @@ public bool ClickImageInFrame(string sFrameName, string sImageId, bool bWait)
             System.Threading.Thread.Sleep(2000);
           }
           bFound = true;
+          break;
         }
       }
 	 }
