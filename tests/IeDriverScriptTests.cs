@@ -104,6 +104,13 @@ namespace ObveRo.Tests
             ieDriver.DownloadFileAlternate(server.sBaseUrl + "report.txt", sCopy);
             Assert.Equal("report contents", File.ReadAllText(sCopy));
             Assert.Throws<WebException>(() => ieDriver.DownloadFileAlternate(server.sBaseUrl + "secure/report.txt", sCopy));
+            for (int i = 0; i < ServicePointManager.DefaultConnectionLimit; i++)
+            {
+                // each failed download must give its connection to the server back, or the next one waits for it
+                Assert.Throws<DirectoryNotFoundException>(() => ieDriver.DownloadFileAlternate(server.sBaseUrl + "report.txt", server.TempFile("missing/copy.txt")));
+            }
+            ieDriver.DownloadFileAlternate(server.sBaseUrl + "report.txt", sCopy);
+            Assert.Equal("report contents", File.ReadAllText(sCopy));
         }
     }
 }

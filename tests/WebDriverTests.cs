@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using System.Xml;
 using mshtml;
@@ -106,7 +107,6 @@ namespace ObveRo.Tests
         }
 
         [Fact]
-        [Fact]
         public void HwndJobsWithNoDocumentLogTheFailureAndDoNothing()
         {
             StringWriter swLog = new StringWriter();
@@ -117,11 +117,18 @@ namespace ObveRo.Tests
             Assert.Contains("GetIeDocumentFromHwnd() ", swLog.ToString());
         }
 
+        [Fact]
         public void DownloadFileCopiesTheServedFile()
         {
             File.WriteAllText(server.TempFile("webreport.txt"), "web report");
             WebDriver webDriver = OpenWebDriver(new StringWriter());
             webDriver.DownloadFile(server.sBaseUrl + "webreport.txt", server.TempFile("webcopy.txt"));
+            Assert.Equal("web report", File.ReadAllText(server.TempFile("webcopy.txt")));
+            for (int i = 0; i < ServicePointManager.DefaultConnectionLimit; i++)
+            {
+                Assert.Throws<DirectoryNotFoundException>(() => webDriver.DownloadFileAlternate(server.sBaseUrl + "webreport.txt", server.TempFile("missing/webcopy.txt")));
+            }
+            webDriver.DownloadFileAlternate(server.sBaseUrl + "webreport.txt", server.TempFile("webcopy.txt"));
             Assert.Equal("web report", File.ReadAllText(server.TempFile("webcopy.txt")));
         }
     }

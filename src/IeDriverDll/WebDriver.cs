@@ -3397,6 +3397,7 @@ namespace ObveRo
 		{
 			HttpWebRequest wbr;
 			HttpWebResponse outResponse = null;
+			FileStream fileStream = null;
 			try
 			{
 				wbr = (HttpWebRequest) HttpWebRequest.Create(sUri);
@@ -3404,7 +3405,7 @@ namespace ObveRo
 				wbr.AllowWriteStreamBuffering = false;
 				outResponse = (HttpWebResponse) wbr.GetResponse();
 				Stream stream = outResponse.GetResponseStream();
-				FileStream fileStream = new FileStream(sFilePath,FileMode.Create);
+				fileStream = new FileStream(sFilePath,FileMode.Create);
 				byte[]bytes = new byte[256];
 				int nRead = stream.Read(bytes,0,bytes.Length);
 				while (nRead>0)
@@ -3416,13 +3417,16 @@ namespace ObveRo
 				stream.Close();
 				outResponse.Close();
 			}
-			catch(WebException)
+			finally
 			{
+				if (fileStream != null)
+				{
+					fileStream.Close();
+				}
 				if (outResponse != null)
 				{
 					outResponse.Close();
 				}
-				throw;
 			}
 		}
 

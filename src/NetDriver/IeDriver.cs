@@ -3209,6 +3209,7 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
     {
         HttpWebRequest wReq;
         HttpWebResponse wResp = null;
+        FileStream fs = null;
 
         try
         {
@@ -3217,7 +3218,7 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
             wReq.AllowWriteStreamBuffering = false;
             wResp = (HttpWebResponse)wReq.GetResponse();
             Stream respStream = wResp.GetResponseStream();
-            FileStream fs = new FileStream(sFilePath, FileMode.Create);
+            fs = new FileStream(sFilePath, FileMode.Create);
             byte[] bytes = new byte[256];
             int nRead = respStream.Read(bytes, 0, bytes.Length);
             while (nRead > 0)
@@ -3229,13 +3230,16 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
             respStream.Close();
             wResp.Close();
         }
-        catch (WebException)
+        finally
         {
+            if (fs != null)
+            {
+                fs.Close();
+            }
             if (wResp != null)
             {
                 wResp.Close();
             }
-            throw;
         }
     }
 
