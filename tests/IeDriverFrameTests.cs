@@ -79,6 +79,8 @@ namespace ObveRo.Tests
             Assert.True(ieDriver.SubmitFormInFrame("main", "order", false));
             AssertFrameAnswered(ieDriver, "qty=4&note=rush&gift=yes&ship=post&color=red");
             Assert.False(OpenForm().SetDropBoxValueInFrameList(alFrameList, "color", "Purple", false));
+            ieDriver = OpenFrames("framesize.html", "<select name=\"size\"><option selected>Small</option><option></option><option>Large</option></select>");
+            Assert.True(ieDriver.SetDropBoxValueInFrameList(alFrameList, "size", "Large", false));
         }
 
         [Fact]

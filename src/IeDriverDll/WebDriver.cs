@@ -2740,7 +2740,7 @@ namespace ObveRo
                     while (elementEnumerator.MoveNext())
                     {
                         IHTMLElement ieSecondElement = elementEnumerator.Current as IHTMLElement;
-                        if (ieSecondElement.tagName.ToUpper().Equals("OPTION"))
+                        if (ieSecondElement.tagName.ToUpper().Equals("OPTION") && (ieSecondElement.innerText != null) && (ieSecondElement.outerText != null))
                         {
                             if ((ieSecondElement.innerText.Trim().ToUpper().IndexOf(sSelectValue.Trim().ToUpper()) >= 0) ||
                                 (ieSecondElement.outerText.Trim().ToUpper().IndexOf(sSelectValue.Trim().ToUpper()) >= 0))

@@ -2576,7 +2576,7 @@ public void ClickAndSetEditBoxInFrameList(ArrayList alFrameList, string sEditBox
             while (htmlEnumerator.MoveNext())
             {
                 IHTMLElement nextElement = htmlEnumerator.Current as IHTMLElement;
-                if ((nextElement.tagName.ToUpper().Equals("OPTION")))
+                if ((nextElement.tagName.ToUpper().Equals("OPTION")) && (nextElement.innerText != null) && (nextElement.outerText != null))
                 {
                     if ((nextElement.innerText.Trim().ToUpper().IndexOf(sSelectValue.Trim().ToUpper()) >= 0) || (nextElement.outerText.Trim().ToUpper().IndexOf(sSelectValue.Trim().ToUpper()) >= 0))
                     {
