@@ -122,8 +122,11 @@ namespace ObveRo
 
             szFormattedLogMessage = "[" + System.DateTime.Now.ToLongTimeString() + "] ";
 
-            IedXmlCaptureWriter.WriteElementString(IED_LOG_MESSAGE, szFormattedLogMessage + szLogMessage);
-            IedXmlCaptureWriter.Flush();
+            lock (IedXmlCaptureWriter)
+            {
+                IedXmlCaptureWriter.WriteElementString(IED_LOG_MESSAGE, szFormattedLogMessage + szLogMessage);
+                IedXmlCaptureWriter.Flush();
+            }
         }
 
 		public void WriteActivityFile(string szMessage)

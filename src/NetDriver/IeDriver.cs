@@ -52,8 +52,11 @@ public void WriteCaptureLogMessage(String szLogMessage, int iMode)
 {
   if (IedXmlCaptureWriter == null) { return; }
   String TimeStamp = "[" + System.DateTime.Now.ToLongTimeString() + "] ";
-  IedXmlCaptureWriter.WriteElementString(IED_LOG_MESSAGE, TimeStamp + szLogMessage);
-  IedXmlCaptureWriter.Flush();
+  lock (IedXmlCaptureWriter)
+  {
+    IedXmlCaptureWriter.WriteElementString(IED_LOG_MESSAGE, TimeStamp + szLogMessage);
+    IedXmlCaptureWriter.Flush();
+  }
 }
 public void WriteActivityFile(String szMessage)
 {
