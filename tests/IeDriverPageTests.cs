@@ -116,6 +116,12 @@ namespace ObveRo.Tests
             Assert.Equal("", OpenForm().SetDropBoxWithFilter("color", "Blue", "small", false));
             Assert.Equal("Blue light large", OpenForm().SetDropBoxWithFilters("color", "Blue", "light", "large", false));
             Assert.Equal("", OpenForm().SetDropBoxWithFilters("color", "Blue", "dark", "large", false));
+            // a chosen option with no text ends the search, as one that the search has blanked does
+            ieDriver = server.Open("blankbox.html", "Blank box", "<select name=\"state\"><option selected></option><option>Ohio</option></select>");
+            Assert.False(ieDriver.SetDropBoxValue("state", "Ohio", false));
+            Assert.Equal("", ieDriver.SetDropBoxReturnValue("state", "Ohio", false));
+            Assert.Equal("", ieDriver.SetDropBoxWithFilter("state", "Ohio", "hi", false));
+            Assert.Equal("", ieDriver.SetDropBoxWithFilters("state", "Ohio", "hi", "io", false));
         }
 
         [Fact]

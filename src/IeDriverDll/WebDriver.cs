@@ -900,14 +900,14 @@ namespace ObveRo
 						// we found option that's in the box in question
 						// find an option that we can choose
 						bFound = true;
-						if (ieElement.innerText.Trim().ToUpper().IndexOf(sSelectValue.Trim().ToUpper()) >= 0)
+						if ((ieElement.innerText != null) && (ieElement.innerText.Trim().ToUpper().IndexOf(sSelectValue.Trim().ToUpper()) >= 0))
 						{
 							// Found the option
 							WriteCaptureLogMessage("Found option '" + sSelectValue + "' for drop box '" + sDropBoxName + "'", 0);
 							WriteCaptureLogMessage("Web Driver method SelectDropBoxValue() complete", 0);
 							return true;
 						}
-						else if (ieElement.innerText.Trim().Length == 0)
+						else if ((ieElement.innerText == null) || (ieElement.innerText.Trim().Length == 0))
 						{
 							// this is the end - blanked all items and still couldn't find an option
 							bFound = false;
@@ -951,14 +951,14 @@ namespace ObveRo
 						// we found option that's in the box in question
 						// find an option that we can choose
 						bFound = true;
-						if (ieElement.innerText.Trim().ToUpper().StartsWith( sSelectValue.Trim().ToUpper() ))
+						if ((ieElement.innerText != null) && (ieElement.innerText.Trim().ToUpper().StartsWith( sSelectValue.Trim().ToUpper() )))
 						{
 							// Found the option
 							WriteCaptureLogMessage("Found option '" + sSelectValue + "' for drop box '" + sDropBoxName + "'", 0);
 							WriteCaptureLogMessage("Web Driver method SetDropBoxValue() complete", 0);
 							return ieElement.innerHTML;
 						}
-						else if (ieElement.innerText.Trim().Length == 0)
+						else if ((ieElement.innerText == null) || (ieElement.innerText.Trim().Length == 0))
 						{
 							// this is the end - blanked all items and still couldn't find an option
 							bFound = false;
@@ -1004,7 +1004,7 @@ namespace ObveRo
 						// find an option that we can choose
 						bFound = true;
 						WriteCaptureLogMessage("Found drop box '" + sDropBoxName + "'", 0);
-						if ((ieElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper())) &&
+						if ((ieElement.innerText != null) && (ieElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper())) &&
 							(ieElement.innerText.Trim().ToUpper().IndexOf(sFilter.Trim().ToUpper()) > 0))
 						{
 							// Found the option
@@ -1012,7 +1012,7 @@ namespace ObveRo
 							WriteCaptureLogMessage("Web Driver method SetDropBoxWithFilter() complete", 0);
 							return ieElement.innerHTML;
 						}
-						else if (ieElement.innerText.Trim().Length == 0)
+						else if ((ieElement.innerText == null) || (ieElement.innerText.Trim().Length == 0))
 						{
 							// this is the end - blanked all items and still couldn't find an option
 							bFound = false;
@@ -1060,7 +1060,7 @@ namespace ObveRo
 						// find an option that we can choose
 						bFound = true;
 						WriteCaptureLogMessage("Found drop box '" + sDropBoxName + "'", 0);
-						if ((ieElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper())) &&
+						if ((ieElement.innerText != null) && (ieElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper())) &&
 							(ieElement.innerText.Trim().ToUpper().IndexOf(sFilter1.Trim().ToUpper()) > 0) &&
 							(ieElement.innerText.Trim().ToUpper().IndexOf(sFilter2.Trim().ToUpper()) > 0))
 						{
@@ -1069,7 +1069,7 @@ namespace ObveRo
 							WriteCaptureLogMessage("Web Driver method SetDropBoxWithFilters() complete", 0);
 							return ieElement.innerHTML;
 						}
-						else if (ieElement.innerText.Trim().Length == 0)
+						else if ((ieElement.innerText == null) || (ieElement.innerText.Trim().Length == 0))
 						{
 							// this is the end - blanked all items and still couldn't find an option
 							bFound = false;

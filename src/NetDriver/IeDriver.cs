@@ -1057,7 +1057,7 @@ public bool SetDropBoxValue(string sDropBoxName, string sSelectValue, bool bWait
                 && (htmlElement.parentElement.outerHTML.ToUpper().IndexOf(sDropBoxName.ToUpper()) > 0))
             {
                 bSearchDepleted = true;
-                if (htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectValue.Trim().ToUpper()))
+                if ((htmlElement.innerText != null) && (htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectValue.Trim().ToUpper())))
                 {
                     WriteCaptureLogMessage("Found option '" + sSelectValue + "' for drop box '" + sDropBoxName + "'", 0);
                     WriteCaptureLogMessage("IE Driver method SelectDropBoxValue() complete", 0);
@@ -1065,7 +1065,7 @@ public bool SetDropBoxValue(string sDropBoxName, string sSelectValue, bool bWait
                 }
                 else
                 {
-                    if (htmlElement.innerText.Trim().Length == 0) {
+                    if ((htmlElement.innerText == null) || (htmlElement.innerText.Trim().Length == 0)) {
                         bSearchDepleted = false;
                         break;
                     }
@@ -1104,7 +1104,7 @@ public bool SetDropBoxValue(string sDropBoxName, string sSelectValue, bool bWait
                   && (htmlElement.parentElement.outerHTML.ToUpper().IndexOf(sDropBoxName.ToUpper()) > 0))
               {
                   bSearchDepleted = true;
-                  if (htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectValue.Trim().ToUpper()))
+                  if ((htmlElement.innerText != null) && (htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectValue.Trim().ToUpper())))
                   {
                       WriteCaptureLogMessage("Found option '" + sSelectValue + "' for drop box '" + sDropBoxName + "'", 0);
                       WriteCaptureLogMessage("IE Driver method SetDropBoxValue() complete", 0);
@@ -1112,7 +1112,7 @@ public bool SetDropBoxValue(string sDropBoxName, string sSelectValue, bool bWait
                   }
                   else
                   {
-                      if (htmlElement.innerText.Trim().Length == 0)
+                      if ((htmlElement.innerText == null) || (htmlElement.innerText.Trim().Length == 0))
                       {
                           bSearchDepleted = false;
                           break;
@@ -1152,7 +1152,7 @@ public string SetDropBoxWithFilter(string sDropBoxName, string sSelectedValue, s
             {
                 bSearchDepleted = true;
                 WriteCaptureLogMessage("Found drop box '" + sDropBoxName + "'", 0);  
-                if ((htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper()))
+                if ((htmlElement.innerText != null) && (htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper()))
                   && (htmlElement.innerText.Trim().ToUpper().IndexOf(sFilter.Trim().ToUpper()) > 0))
                 {
                     WriteCaptureLogMessage("Found option '" + sSelectedValue + "' with filter '" + sFilter + "'", 0);
@@ -1161,7 +1161,7 @@ public string SetDropBoxWithFilter(string sDropBoxName, string sSelectedValue, s
                 }
                 else
                 {
-                    if (htmlElement.innerText.Trim().Length == 0) {
+                    if ((htmlElement.innerText == null) || (htmlElement.innerText.Trim().Length == 0)) {
                         bSearchDepleted = false;
                         break;
                     }
@@ -1201,7 +1201,7 @@ public string SetDropBoxWithFilter(string sDropBoxName, string sSelectedValue, s
             {
                 bSearchDepleted = true;
                 WriteCaptureLogMessage("Found drop box '" + sDropBoxName + "'", 0);  
-                if ((htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper()))
+                if ((htmlElement.innerText != null) && (htmlElement.innerText.Trim().ToUpper().StartsWith(sSelectedValue.Trim().ToUpper()))
                   && (htmlElement.innerText.Trim().ToUpper().IndexOf(sFilter1.Trim().ToUpper()) > 0)
                   && (htmlElement.innerText.Trim().ToUpper().IndexOf(sFilter2.Trim().ToUpper()) > 0))
                 {
@@ -1211,7 +1211,7 @@ public string SetDropBoxWithFilter(string sDropBoxName, string sSelectedValue, s
                 }
                 else
                 {
-                    if (htmlElement.innerText.Trim().Length == 0) {
+                    if ((htmlElement.innerText == null) || (htmlElement.innerText.Trim().Length == 0)) {
                         bSearchDepleted = false;
                         break;
                     }

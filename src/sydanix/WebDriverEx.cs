@@ -147,7 +147,7 @@ namespace ObveRo
 							{
 								dropBoxFound = true;
 								this.WriteCaptureLogMessage("Found drop box '" + sDropBoxName + "'", 0);
-										if(ielem.innerText.Trim().ToUpper().IndexOf(sSelectedValue.Trim().ToUpper())>=0 
+										if(ielem.innerText != null && ielem.innerText.Trim().ToUpper().IndexOf(sSelectedValue.Trim().ToUpper())>=0 
 										&& ielem.innerText.Trim().ToUpper().IndexOf(sFilter1.Trim().ToUpper())>=0
 										&& ielem.innerText.Trim().ToUpper().IndexOf(sFilter2.Trim().ToUpper())>=0)
 									{
@@ -156,7 +156,7 @@ namespace ObveRo
 										return ielem.innerHTML;
 									}
 									else
-									if(ielem.innerText.Trim().Length == 0)
+									if(ielem.innerText == null || ielem.innerText.Trim().Length == 0)
 									{
 										dropBoxFound = false;
 										break;
