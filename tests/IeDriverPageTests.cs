@@ -66,6 +66,10 @@ namespace ObveRo.Tests
             Assert.False(ieDriver.ClickUnknownButtonWithValue("Cancel order", false));
             Assert.True(ieDriver.ClickUnknownButtonWithValue("Send order", false));
             AssertAnswered(ieDriver, "POST /answer qty=1");
+            ieDriver = server.Open("savebuttons.html", "Save", "<form action=\"/saved\"><input type=\"submit\" value=\"Save\"></form>" +
+                "<form action=\"/drafted\"><input type=\"submit\" value=\"Save draft\"></form>");
+            Assert.True(ieDriver.ClickUnknownButtonWithValue("Save", false));
+            AssertAnswered(ieDriver, "GET /saved");
         }
 
         [Fact]

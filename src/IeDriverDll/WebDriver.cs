@@ -501,6 +501,7 @@ namespace ObveRo
 						WriteCaptureLogMessage("Found button '" + showString + "', clicking it", 0);
 						ieElement.click();
 						elementFound = true;
+						break;
 					}
 				}
 			}

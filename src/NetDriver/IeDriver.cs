@@ -671,6 +671,7 @@ public bool ClickUnknownButtonWithValue(string sButtonValue, bool bWait)
                     {
                       WaitForPageForElementClick(sUrl, htmlElement);
                     }
+                    break;
 				   }
 		   }
 	   }
