@@ -3417,9 +3417,7 @@ namespace ObveRo
 					fileStream.Write(bytes,0,nRead);
 					nRead=stream.Read(bytes,0,bytes.Length);
 				}
-				fileStream.Close();
 				stream.Close();
-				outResponse.Close();
 			}
 			finally
 			{

@@ -3230,9 +3230,7 @@ public void GetFileNamesAndIdsFromTableDataInFrame(string sFrameName, ArrayList 
                 fs.Write(bytes, 0, nRead);
                 nRead = respStream.Read(bytes, 0, bytes.Length);
             }
-            fs.Close();
             respStream.Close();
-            wResp.Close();
         }
         finally
         {
